@@ -172,7 +172,7 @@ namespace SyvoZa.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Actualizar(Usuario modelo)
         {
-            if (ModelState.IsValid)
+            if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorActualizarRegistro;
                 return View("Editar", modelo);

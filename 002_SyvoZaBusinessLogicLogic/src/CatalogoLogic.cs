@@ -214,7 +214,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 IEnumerable<string> validationErrors = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 string fullErrorMessage = string.Join("; ", validationErrors);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> CatalogoLogic >> Método: RegistrarCatalogo >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> CatalogoLogic >> Método: RegistrarCatalogo >> Excepción: " + fullErrorMessage);
                 status = false;
             }
 
@@ -277,7 +277,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 IEnumerable<string> validationErrors = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 string fullErrorMessage = string.Join("; ", validationErrors);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> CatalogoLogic >> Método: EliminarCatalogo >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> CatalogoLogic >> Método: EliminarCatalogo >> Excepción: " + fullErrorMessage);
                 status = false;
             }
 
@@ -326,7 +326,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 IEnumerable<string> validationErrors = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 string fullErrorMessage = string.Join("; ", validationErrors);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> CatalogoLogic >> Método: ActualizarCatalogo >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> CatalogoLogic >> Método: ActualizarCatalogo >> Excepción: " + fullErrorMessage);
                 status = false;
             }
 

@@ -73,7 +73,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 // Only entity validation exceptions are logged and turned into false; others
                 // propagate.
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> ClienteLogic >> Método: RegistrarCliente >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> ClienteLogic >> Método: RegistrarCliente >> Excepción: " + fullErrorMessage);
 
                 registrado = false;
             }
@@ -238,7 +238,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 var fullErrorMessage = string.Join("; ", errorMessages);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> ClienteLogic >> Método: EliminarCliente >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> ClienteLogic >> Método: EliminarCliente >> Excepción: " + fullErrorMessage);
 
                 eliminado = false;
             }
@@ -290,7 +290,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 var fullErrorMessage = string.Join("; ", errorMessages);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> ClienteLogic >> Método: ActualizarCliente >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> ClienteLogic >> Método: ActualizarCliente >> Excepción: " + fullErrorMessage);
 
                 actualizado = false;
             }

@@ -69,7 +69,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (DbEntityValidationException ex)
 			{
 				var errMsg = string.Join("; ", ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage));
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> DatosDordalixLogic >> Método: InsertarDatosDordalix >> Excepción: " + errMsg);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> DatosDordalixLogic >> Método: InsertarDatosDordalix >> Excepción: " + errMsg);
 				result = false;
 			}
 
@@ -136,7 +136,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (DbEntityValidationException ex)
 			{
 				var errMsg = string.Join("; ", ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage));
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> DatosDordalixLogic >> Método: ActualizarDatosDordalix >> Excepción: " + errMsg);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> DatosDordalixLogic >> Método: ActualizarDatosDordalix >> Excepción: " + errMsg);
 				result = false;
 			}
 
@@ -173,7 +173,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (DbEntityValidationException ex)
 			{
 				var errMsg = string.Join("; ", ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage));
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> DatosDordalixLogic >> Método: ActualizarDatosDordalixInsertado >> Excepción: " + errMsg);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> DatosDordalixLogic >> Método: ActualizarDatosDordalixInsertado >> Excepción: " + errMsg);
 				result = false;
 			}
 

@@ -67,7 +67,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 IEnumerable<string> validationErrors = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 string fullErrorMessage = string.Join("; ", validationErrors);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> GalponLogic >> Método: RegistrarGalpon >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> GalponLogic >> Método: RegistrarGalpon >> Excepción: " + fullErrorMessage);
                 status = false;
             }
 
@@ -214,7 +214,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 IEnumerable<string> validationErrors = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 string fullErrorMessage = string.Join("; ", validationErrors);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> GalponLogic >> Método: EliminarGalpon >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> GalponLogic >> Método: EliminarGalpon >> Excepción: " + fullErrorMessage);
                 status = false;
             }
 
@@ -268,7 +268,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 IEnumerable<string> validationErrors = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 string fullErrorMessage = string.Join("; ", validationErrors);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> GalponLogic >> Método: ActualizarGalpon >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> GalponLogic >> Método: ActualizarGalpon >> Excepción: " + fullErrorMessage);
                 status = false;
             }
 

@@ -67,7 +67,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var fullErrorMessage = string.Join("; ", errorMessages);
 
                 // Other exception types are not caught and reach the caller unlogged.
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> IncubadoraLogic >> Método: RegistrarIncubadora >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> IncubadoraLogic >> Método: RegistrarIncubadora >> Excepción: " + fullErrorMessage);
 
                 registrado = false;
             }
@@ -183,7 +183,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 var fullErrorMessage = string.Join("; ", errorMessages);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> IncubadoraLogic >> Método: EliminarIncubadora >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> IncubadoraLogic >> Método: EliminarIncubadora >> Excepción: " + fullErrorMessage);
 
                 eliminado = false;
             }
@@ -234,7 +234,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 var fullErrorMessage = string.Join("; ", errorMessages);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> IncubadoraLogic >> Método: ActualizarIncubadora >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> IncubadoraLogic >> Método: ActualizarIncubadora >> Excepción: " + fullErrorMessage);
 
                 actualizado = false;
             }

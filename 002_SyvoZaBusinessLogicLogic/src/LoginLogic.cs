@@ -59,7 +59,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 //Prefix the joined messages with the class and method name.
                 var exceptionMessage = string.Concat("LoginLogic >> Método: ValidarLogin >> Excepción: ", fullErrorMessage);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
 
                 // Any validation failure counts as a rejected login. Other exceptions are not
                 // caught and reach the caller.

@@ -78,7 +78,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: RegistrarLote >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: RegistrarLote >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -136,7 +136,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarLote >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarLote >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -585,7 +585,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                     var fullError = string.Join("; ", error);
 
-                    LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: RegistroDiarioLote >> Excepción: " + fullError);
+                    Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: RegistroDiarioLote >> Excepción: " + fullError);
                     idregistroDiario = 0;
                 }
             }
@@ -969,7 +969,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarRegistrioDiario >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarRegistrioDiario >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -1011,7 +1011,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: FinalizarLote >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: FinalizarLote >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -1338,7 +1338,7 @@ namespace SyvoZa.BusinessLogic.Logic
             }
             catch (Exception ex)
             {
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: CalculoValoresRegistroDiario >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: CalculoValoresRegistroDiario >> Excepción: " + ex);
 
                 return new DetalleLote();
             }
@@ -1476,7 +1476,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: EliminarLote >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: EliminarLote >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -1552,7 +1552,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarNumeroDocumentoDordalixRegistroDiario >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarNumeroDocumentoDordalixRegistroDiario >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -1803,7 +1803,7 @@ namespace SyvoZa.BusinessLogic.Logic
             }
             catch (Exception ex)
             {
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ObtenerModeloRegistroDiarioParaCalculos >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ObtenerModeloRegistroDiarioParaCalculos >> Excepción: " + ex);
 
                 return new DetalleLoteModel();
             }

@@ -64,7 +64,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 // Only entity validation failures are caught; database or null reference errors
                 // propagate to the caller.
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> RolLogic >> Método: RegistrarRol >> Excepción: " + fullErrorMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> RolLogic >> Método: RegistrarRol >> Excepción: " + fullErrorMessage);
 
                 registrado = false;
             }

@@ -87,7 +87,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 // Only entity validation failures are logged and turned into false. Database or
                 // connection errors still propagate to the caller.
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
 
                 estado = false;
             }
@@ -286,7 +286,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 //Prefix the joined messages with the class and method name.
                 var exceptionMessage = string.Concat("UsuarioLogic >> Método: CambiarPassword >> Excepción: ", fullErrorMessage);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
 
                 estado = false;
             }
@@ -345,7 +345,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 //Prefix the joined messages with the class and method name.
                 var exceptionMessage = string.Concat("UsuarioLogic >> Método: EliminarUsuario >> Excepción: ", fullErrorMessage);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
 
                 estado = false;
             }
@@ -411,7 +411,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 //Prefix the joined messages with the class and method name.
                 var exceptionMessage = string.Concat("UsuarioLogic >> Método: ActualizarUsuario >> Excepción: ", fullErrorMessage);
 
-                LogNetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> " + exceptionMessage);
 
                 estado = false;
             }

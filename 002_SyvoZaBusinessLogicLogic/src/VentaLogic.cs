@@ -71,7 +71,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (DbEntityValidationException ex)
 			{
 				var errMsg = string.Join("; ", ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage));
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: RegistrarVenta >> Excepción: " + errMsg);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: RegistrarVenta >> Excepción: " + errMsg);
 				result = false;
 			}
 
@@ -163,7 +163,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			}
 			catch (Exception ex)
 			{
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: CalculoValoresRegistroVenta >> Excepción: " + ex);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: CalculoValoresRegistroVenta >> Excepción: " + ex);
 				return new Venta();
 			}
 		}
@@ -222,7 +222,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (DbEntityValidationException ex)
 			{
 				var errMsg = string.Join("; ", ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage));
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: ActualizarVenta >> Excepción: " + errMsg);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: ActualizarVenta >> Excepción: " + errMsg);
 				result = false;
 			}
 
@@ -288,7 +288,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (DbEntityValidationException ex)
 			{
 				var errMsg = string.Join("; ", ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage));
-				LogNetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: EliminarVenta >> Excepción: " + errMsg);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: EliminarVenta >> Excepción: " + errMsg);
 				result = false;
 			}
 
