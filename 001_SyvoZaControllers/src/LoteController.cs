@@ -366,7 +366,7 @@ namespace SyvoZa.Controllers
                 }
                 else
                 {
-                    fechaRegistroDiario = DateTime.Parse(modelo.FechaNuevoRegistro);
+                    fechaRegistroDiario = DateTime.Parse(modelo.FechaNuevoRegistro, CultureInfo.CreateSpecificCulture("es-ES"));
                 }
                 
                 var diadelasemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistroDiario.DayOfWeek);
