@@ -58,4 +58,4 @@ nginx -c "$run/nginx.conf" &
 pids+=($!)
 
 echo "SyvoZa: http://127.0.0.1:$PORT/  (accounting stand-in on 127.0.0.1:$dordalix_port; Ctrl+C stops)"
-wait -n "${pids[@]}"
+wait -n "${pids[@]:1}"  # the web server; the stand-in may be stopped on its own
