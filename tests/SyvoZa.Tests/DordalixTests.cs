@@ -89,7 +89,7 @@ namespace SyvoZa.Tests
             Assert.Equal(new[] { "1", "2" }, pendientes.Select(x => x.Edad));
             Assert.Equal("14/03/2025", pendientes[0].Fecha);
 
-            Redirige(Controlador<DordalixController>().InsertarRegistroDordalix(new[] { primero, primero }), "Index", "Confirmacion");
+            Redirige(Controlador<DordalixController>().InsertarRegistroDordalix(new[] { primero, primero }), "Confirmacion", "Index");
             Assert.All(DatosDordalixLogic.ObtenerListaDatosDordalixDadoNumeroDocumento(primero), x => Assert.True(x.EsInsertadoDordalix));
             Assert.All(DatosDordalixLogic.ObtenerListaDatosDordalixDadoNumeroDocumento(segundo), x => Assert.False(x.EsInsertadoDordalix));
             Assert.Equal(new[] { segundo }, Pendientes(idLote).Select(x => x.DocumentoDordalix));

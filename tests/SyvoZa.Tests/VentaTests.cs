@@ -39,7 +39,7 @@ namespace SyvoZa.Tests
             Assert.Equal("4.52", valores["PromedioPeso"]);
             Assert.Equal("565", valores["ValorTotal"]);
 
-            Redirige(controlador.Registro(Venta(idCliente, idLote, "P-001")), "Index", "Confirmacion");
+            Redirige(controlador.Registro(Venta(idCliente, idLote, "P-001")), "Confirmacion", "Index");
             var venta = Assert.Single(VentaLogic.ObtenerListaVentasDadoIdLote(idLote));
             Assert.Equal(4.52m, venta.PromedioPeso);
             Assert.Equal(565m, venta.ValorTotal);
@@ -55,13 +55,13 @@ namespace SyvoZa.Tests
             cambio.CantidadPollos = 80;
             cambio.PesoVivo = "400";
             cambio.PrecioLibra = "1.5";
-            Redirige(controlador.Actualizar(cambio), "ActualizarDatos", "Confirmacion");
+            Redirige(controlador.Actualizar(cambio), "Confirmacion", "ActualizarDatos");
             var actualizada = VentaLogic.ObtenerVentaDadoIdVenta(venta.IdVenta);
             Assert.Equal("P-002", actualizada.NumeroPedido);
             Assert.Equal(5m, actualizada.PromedioPeso);
             Assert.Equal(600m, actualizada.ValorTotal);
 
-            Redirige(controlador.Eliminar(new VentaModel { IdVenta = venta.IdVenta }), "EliminarRegistro", "Confirmacion");
+            Redirige(controlador.Eliminar(new VentaModel { IdVenta = venta.IdVenta }), "Confirmacion", "EliminarRegistro");
             Assert.Empty(VentaLogic.ObtenerListaVentasDadoIdLote(idLote));
         }
 
@@ -72,7 +72,7 @@ namespace SyvoZa.Tests
             var loteB = CrearLote("Lote B", 2);
             var idCliente = Cliente("0990000000001", "Distribuidor");
             var controlador = Controlador<VentaController>();
-            Redirige(controlador.Registro(Venta(idCliente, loteA, "P-7")), "Index", "Confirmacion");
+            Redirige(controlador.Registro(Venta(idCliente, loteA, "P-7")), "Confirmacion", "Index");
 
             Assert.Equal(1, controlador.ValidarNumeroPedido(loteA, "P-7").Data);
             Assert.Equal(0, controlador.ValidarNumeroPedido(loteA, "P-8").Data);
