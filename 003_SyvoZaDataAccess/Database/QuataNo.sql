@@ -20,7 +20,6 @@ CREATE TABLE Rol (
 CREATE TABLE TipoCatalogo (
     IdTipoCatalogo INTEGER PRIMARY KEY AUTOINCREMENT,
     Nombre TEXT,
-    Descripcion TEXT,
     FechaCreacion DATETIME NOT NULL,
     FechaActualizacion DATETIME NOT NULL,
     Habilitado BIT NOT NULL,
@@ -45,7 +44,6 @@ CREATE TABLE Usuario (
 CREATE TABLE Parametro (
     IdParametro INTEGER PRIMARY KEY AUTOINCREMENT,
     Codigo TEXT,
-    Nombre TEXT,
     Valor1 TEXT,
     Valor2 TEXT,
     Valor3 TEXT,
@@ -304,23 +302,25 @@ INSERT INTO Usuario (IdRol, Nombre, Identificacion, TipoIdentificacion, Username
     SELECT IdRol, 'Administrador', '0000000000', 0, 'admin', 'wmLt7ASrg3YnaOue3yvxHIDGvgEZFqZCN3z7VSXn7Uc=', 'HJIbM5T+ZZ++dw==', 'admin@localhost', datetime('now'), datetime('now'), 1, 0 FROM Rol WHERE Nombre = 'Administrador';
 -- Catalogue types, as the forms ask for them with CatalogoLogic.ObtenerCatalogoDadoTipoCatalogo, and their entries:
 -- TipoAlimento, UnidadPeso, TipoCliente, TipoIdentificacion, Raza, TipoPollo, Clima, CatalogoAlimento, FugasAberturas, CalidadCama, CalefacionVentilacion, ManejoComederos, AlturaComederos, AlturaBebederos, MedicacionesVacunaciones.
+-- TipoAlimento holds the feed types (Valor: the article code sent to accounting); TipoCliente the customer types
+-- (Cliente.TipoIdentificacion); TipoIdentificacion the users' identification types.
 -- Entry names are unique across all types (CatalogoLogic finds KG and LB by name alone).
-INSERT INTO TipoCatalogo (Nombre, Descripcion, FechaCreacion, FechaActualizacion, Habilitado, EsBorrado) VALUES
-    ('TipoAlimento', 'Tipos de alimento balanceado; Valor es el código de artículo en Dordalix', datetime('now'), datetime('now'), 1, 0),
-    ('UnidadPeso', 'Unidades de peso de las ventas', datetime('now'), datetime('now'), 1, 0),
-    ('TipoCliente', 'Tipos de cliente', datetime('now'), datetime('now'), 1, 0),
-    ('TipoIdentificacion', 'Tipos de identificación de los usuarios', datetime('now'), datetime('now'), 1, 0),
-    ('Raza', 'Razas de pollo', datetime('now'), datetime('now'), 1, 0),
-    ('TipoPollo', 'Tipos de pollo', datetime('now'), datetime('now'), 1, 0),
-    ('Clima', 'Climas de los galpones', datetime('now'), datetime('now'), 1, 0),
-    ('CatalogoAlimento', 'Presentación del alimento del registro diario', datetime('now'), datetime('now'), 1, 0),
-    ('FugasAberturas', 'Estado de fugas y aberturas', datetime('now'), datetime('now'), 1, 0),
-    ('CalidadCama', 'Calidad de la cama', datetime('now'), datetime('now'), 1, 0),
-    ('CalefacionVentilacion', 'Calefacción y ventilación', datetime('now'), datetime('now'), 1, 0),
-    ('ManejoComederos', 'Manejo de comederos', datetime('now'), datetime('now'), 1, 0),
-    ('AlturaComederos', 'Altura de comederos', datetime('now'), datetime('now'), 1, 0),
-    ('AlturaBebederos', 'Altura de bebederos', datetime('now'), datetime('now'), 1, 0),
-    ('MedicacionesVacunaciones', 'Medicaciones y vacunaciones', datetime('now'), datetime('now'), 1, 0);
+INSERT INTO TipoCatalogo (Nombre, FechaCreacion, FechaActualizacion, Habilitado, EsBorrado) VALUES
+    ('TipoAlimento', datetime('now'), datetime('now'), 1, 0),
+    ('UnidadPeso', datetime('now'), datetime('now'), 1, 0),
+    ('TipoCliente', datetime('now'), datetime('now'), 1, 0),
+    ('TipoIdentificacion', datetime('now'), datetime('now'), 1, 0),
+    ('Raza', datetime('now'), datetime('now'), 1, 0),
+    ('TipoPollo', datetime('now'), datetime('now'), 1, 0),
+    ('Clima', datetime('now'), datetime('now'), 1, 0),
+    ('CatalogoAlimento', datetime('now'), datetime('now'), 1, 0),
+    ('FugasAberturas', datetime('now'), datetime('now'), 1, 0),
+    ('CalidadCama', datetime('now'), datetime('now'), 1, 0),
+    ('CalefacionVentilacion', datetime('now'), datetime('now'), 1, 0),
+    ('ManejoComederos', datetime('now'), datetime('now'), 1, 0),
+    ('AlturaComederos', datetime('now'), datetime('now'), 1, 0),
+    ('AlturaBebederos', datetime('now'), datetime('now'), 1, 0),
+    ('MedicacionesVacunaciones', datetime('now'), datetime('now'), 1, 0);
 INSERT INTO Catalogo (IdTipoCatalogo, Nombre, Descripcion, Valor, FechaCreacion, FechaActualizacion, Habilitado, EsBorrado)
     SELECT t.IdTipoCatalogo, v.Nombre, v.Nombre, v.Valor, datetime('now'), datetime('now'), 1, 0 FROM (
         SELECT 'TipoAlimento' AS Tipo, 'Preinicial' AS Nombre, 'ALI-001' AS Valor
@@ -428,11 +428,11 @@ tabla AS (
         (SELECT sum(c2.consumo) FROM curva c2 WHERE c2.n <= c.n) AS acumulado,
         c.peso - coalesce((SELECT c3.peso FROM curva c3 WHERE c3.n = c.n - 1), c.peso) AS ganancia
     FROM curva c)
-INSERT INTO Parametro (Codigo, Nombre, Valor1, Valor2, Valor3, FechaCreacion, FechaActualizacion, Habilitado, EsBorrado)
-    SELECT 'RefConsMixDia' || n, 'Consumo de referencia mixto', CAST(consumo AS TEXT), CAST(acumulado AS TEXT), NULL, datetime('now'), datetime('now'), 1, 0 FROM tabla
+INSERT INTO Parametro (Codigo, Valor1, Valor2, Valor3, FechaCreacion, FechaActualizacion, Habilitado, EsBorrado)
+    SELECT 'RefConsMixDia' || n, CAST(consumo AS TEXT), CAST(acumulado AS TEXT), NULL, datetime('now'), datetime('now'), 1, 0 FROM tabla
     UNION ALL
-    SELECT 'RefPesosMixDia' || n, 'Peso de referencia mixto', CAST(peso AS TEXT), printf('%.3f', CASE WHEN n = 0 THEN 0 ELSE acumulado * 1.0 / peso END), CAST(ganancia AS TEXT), datetime('now'), datetime('now'), 1, 0 FROM tabla
+    SELECT 'RefPesosMixDia' || n, CAST(peso AS TEXT), printf('%.3f', CASE WHEN n = 0 THEN 0 ELSE acumulado * 1.0 / peso END), CAST(ganancia AS TEXT), datetime('now'), datetime('now'), 1, 0 FROM tabla
     UNION ALL
-    SELECT 'RefPesosMacDia' || n, 'Peso de referencia machos', CAST(CAST(round(peso * 1.06) AS INTEGER) AS TEXT), NULL, NULL, datetime('now'), datetime('now'), 1, 0 FROM tabla
+    SELECT 'RefPesosMacDia' || n, CAST(CAST(round(peso * 1.06) AS INTEGER) AS TEXT), NULL, NULL, datetime('now'), datetime('now'), 1, 0 FROM tabla
     UNION ALL
-    SELECT 'RefPesosHembDia' || n, 'Peso de referencia hembras', CAST(CAST(round(peso * 0.94) AS INTEGER) AS TEXT), NULL, NULL, datetime('now'), datetime('now'), 1, 0 FROM tabla;
+    SELECT 'RefPesosHembDia' || n, CAST(CAST(round(peso * 0.94) AS INTEGER) AS TEXT), NULL, NULL, datetime('now'), datetime('now'), 1, 0 FROM tabla;

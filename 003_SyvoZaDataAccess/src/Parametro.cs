@@ -10,7 +10,6 @@ namespace SyvoZa.DataAccess
     {
         public int IdParametro { get; set; }
         public string Codigo { get; set; }
-        public string Nombre { get; set; }
         public string Valor1 { get; set; }
         public string Valor2 { get; set; }
         public string Valor3 { get; set; }

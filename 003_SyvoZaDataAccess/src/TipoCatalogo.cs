@@ -9,7 +9,6 @@ namespace SyvoZa.DataAccess
     {
         public int IdTipoCatalogo { get; set; }
         public string Nombre { get; set; }
-        public string Descripcion { get; set; }
         public System.DateTime FechaCreacion { get; set; }
         public System.DateTime FechaActualizacion { get; set; }
         public bool Habilitado { get; set; }
