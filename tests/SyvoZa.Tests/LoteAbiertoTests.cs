@@ -73,24 +73,17 @@ namespace SyvoZa.Tests
             return IncubadoraLogic.ObtenerListaIncubadorasActivas().Single(i => i.Nombre == nombre).IdIncubadora;
         }
 
+        protected static LoteModel ModeloLote(int idGalpon, int idIncubadora, string nombre, int numero) => new LoteModel
+        {
+            IdGalpon = idGalpon, IdIncubadora = idIncubadora, Lote1 = numero, Anio = 2025, CantidadPollos = 10000,
+            Raza = IdCatalogo("Cobb 500"), TipoPollo = IdCatalogo("Mixto"), CostoPolloBB = "0.45", OrdenProduccion = "OP-" + numero,
+            Nombre = nombre, Descripcion = "Lote de pruebas", LoteReproductoras = "R-1"
+        };
+
         /// <summary>An open flock in the house, registered by admin through LoteController.Registro.</summary>
         protected static void NuevoLote(int idGalpon, int idIncubadora)
         {
-            Redirige(Controlador<LoteController>().Registro(new LoteModel
-            {
-                IdGalpon = idGalpon,
-                IdIncubadora = idIncubadora,
-                Lote1 = 1,
-                Anio = 2024,
-                CantidadPollos = 10000,
-                Raza = IdCatalogo("Cobb 500"),
-                TipoPollo = IdCatalogo("Mixto"),
-                CostoPolloBB = "0.45",
-                OrdenProduccion = "OP-001",
-                Nombre = "Lote 1",
-                Descripcion = "Primer lote",
-                LoteReproductoras = "R-12"
-            }), "Confirmacion", "Index");
+            Redirige(Controlador<LoteController>().Registro(ModeloLote(idGalpon, idIncubadora, "Lote 1", 1)), "Confirmacion", "Index");
             Assert.Contains(LoteLogic.ObtenerListaLotesAbiertos(), l => l.IdGalpon == idGalpon && l.IdIncubadora == idIncubadora);
         }
     }
