@@ -43,7 +43,7 @@ namespace SyvoZa.Controllers
 
                 if (!lotes.Any())
                 {
-                    ViewBag.ErrorMessage = Resource.MensajeErrorNoExistenLotes;
+                    TempData["ErrorLote"] = Resource.MensajeErrorNoExistenLotes;
                     return RedirectToAction("Registro", "Lote");
                 }
 
@@ -72,7 +72,7 @@ namespace SyvoZa.Controllers
             if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = Resource.MensajeErrorDatosIncompletos;
-                return View();
+                return Listado();
             }
 
             try
@@ -98,12 +98,13 @@ namespace SyvoZa.Controllers
 
                     if (!lotes.Any())
                     {
-                        ViewBag.ErrorMessage = Resource.MensajeErrorNoExistenLotes;
+                        TempData["ErrorLote"] = Resource.MensajeErrorNoExistenLotes;
                         return RedirectToAction("Registro", "Lote");
                     }
 
                     ViewBag.ErrorMessage = Resource.MensajeErrorFechaRegistro;
-                    return View(lotes);
+                    ViewBag.ListaLotes = lotes.Where(x => x.IdGalpon != 14).ToList();
+                    return View();
                 }
 
                 var lote = LoteLogic.ObtenerLoteDadoIdLote(modelo.IdLote);
@@ -122,7 +123,7 @@ namespace SyvoZa.Controllers
         /// </summary>
         /// <param name="idLote">Id del Lote</param>
         /// <returns>Datos de Dordalix</returns>
-        [AllowAnonymous]
+        [Authorize]
         public JsonResult ObtenerDatosDordalix(int idLote)
         {
             var resultado = new Dictionary<string, string>();
@@ -366,6 +367,7 @@ namespace SyvoZa.Controllers
         /// Método para actualizar los registros de Dordalix diarios de aves
         /// </summary>
         /// <param name="idDetalleLote">Id del Detalle del Lote</param>
+        [NonAction]
         public void ActualizarRegistroDordalix(int idDetalleLote)
         {
             try
@@ -397,6 +399,7 @@ namespace SyvoZa.Controllers
         /// Método para insertar en la tabla "DORDALIX_ENVIO" los datos de Dordalix en aquellos registros que no se han insertado por algún motivo
         /// </summary>
         /// <param name="idDetalleLote">Id del Detalle del Lote</param>
+        [NonAction]
         public void InsertarRegistroLocalDatosDordalixFaltante(int idDetalleLote)
         {
             try

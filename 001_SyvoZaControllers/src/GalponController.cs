@@ -56,6 +56,7 @@ namespace SyvoZa.Controllers
             ViewBag.ListaSupervisores = listaSupervisores;
             // These lists feed the supervisor and house worker selectors in the view.
             ViewBag.ListaGalponeros = listaGalponeros;
+            ViewBag.ErrorMessage = TempData["ErrorGalpon"] as string ?? ViewBag.ErrorMessage;
 
             return View();
         }
@@ -75,7 +76,7 @@ namespace SyvoZa.Controllers
             if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = Resource.MensajeErrorDatosIncompletos;
-                return View();
+                return Registro();
             }
 
             try
@@ -93,7 +94,7 @@ namespace SyvoZa.Controllers
                     // A false result from the business logic means the house was not stored, so
                     // the form is shown again with a message instead of the confirmation.
                     ViewBag.ErrorMessage = Resource.MensajeErrorDatosRegistrados;
-                    return View();
+                    return Registro();
                 }
             }
             catch (Exception ex)
@@ -130,7 +131,7 @@ namespace SyvoZa.Controllers
                 {
                     // With no active houses there is nothing to list, so the user is redirected to
                     // registration and the empty list is never rendered.
-                    ViewBag.ErrorMessage = Resource.MensajeErrorNoExistenGalpones;
+                    TempData["ErrorGalpon"] = Resource.MensajeErrorNoExistenGalpones;
                     return RedirectToAction("Registro", "Galpon");
                 }
 
@@ -283,9 +284,11 @@ namespace SyvoZa.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Actualizar(GalponModel modelo)
         {
-            // The stored house is loaded before validation because both failure paths re-render
-            // Editar with the persisted data, not the posted values.
+            // The stored house and the selector lists are loaded before validation because both
+            // failure paths re-render Editar with the persisted data, not the posted values.
             var actualizarGalpon = GalponLogic.ObtenerGalponDadoIdGalpon(modelo.IdGalpon);
+            ViewBag.ListaSupervisores = UsuarioLogic.ObtenerListaUsuariosSupervisores();
+            ViewBag.ListaGalponeros = UsuarioLogic.ObtenerListaUsuariosGalponeros();
 
             if (!ModelState.IsValid)
             {

@@ -35,14 +35,14 @@ namespace SyvoZa.Controllers
                 // failed check leaves the user anonymous and shows the incorrect-data message.
                 if(LoginLogic.ValidarLogin(modelo))
                 {
-                    // Passing false makes the authentication cookie non-persistent, so it ends
-                    // with the browser session.
-                    FormsAuthentication.SetAuthCookie(modelo.Username, false);
                     var rol = RolLogic.ObtenerRolDadoUsername(modelo.Username);
                     // Name and role are stored in lowercase, so code reading these session keys
                     // should compare against lowercase values.
                     Session.Add("Nombre", modelo.Username.ToLower());
                     Session.Add("Rol", rol.ToLower());                  
+                    // Passing false makes the authentication cookie non-persistent, so it ends
+                    // with the browser session.
+                    FormsAuthentication.SetAuthCookie(modelo.Username, false);
                     return RedirectToAction("Index","Inicio");
                 }
                 ViewBag.ErrorMessage = Resource.MensajeErrorDatosIncorrectos;

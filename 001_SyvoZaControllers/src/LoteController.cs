@@ -38,7 +38,7 @@ namespace SyvoZa.Controllers
 
             if (!listaGalpones.Any())
             {
-                ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorNoExistenGalpones;
+                TempData["ErrorGalpon"] = WebResource.Resource.MensajeErrorNoExistenGalpones;
                 return RedirectToAction("Registro", "Galpon");
             }
             var listaLotes = BusinessLogic.Logic.LoteLogic.ObtenerListaLotesAbiertos();
@@ -48,6 +48,7 @@ namespace SyvoZa.Controllers
 
             }
 
+            ViewBag.ErrorMessage = TempData["ErrorLote"] as string ?? ViewBag.ErrorMessage;
             ViewBag.ListaIncubadoras = listaIncubadoras;
             ViewBag.ListaGalpones = listaGalpones;
             return View();
@@ -58,7 +59,7 @@ namespace SyvoZa.Controllers
         {
             if (!ModelState.IsValid)
             {
-                ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorDatosIncompletos;
+                TempData["ErrorLote"] = WebResource.Resource.MensajeErrorDatosIncompletos;
                 return RedirectToAction("Registro","Lote");
             }
             try
@@ -155,7 +156,7 @@ namespace SyvoZa.Controllers
 
                 if (!listaLotes.Any())
                 {
-                    ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorNoExistenLotes;
+                    TempData["ErrorLote"] = WebResource.Resource.MensajeErrorNoExistenLotes;
                     return RedirectToAction("Registro", "Lote");
                 }
 
@@ -212,7 +213,7 @@ namespace SyvoZa.Controllers
 
                     if (!listaLotes.Any())
                     {
-                        ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorNoExistenLotes;
+                        TempData["ErrorLote"] = WebResource.Resource.MensajeErrorNoExistenLotes;
                         return RedirectToAction("Registro", "Lote");
                     }
                     ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorFechaRegistro;
@@ -475,7 +476,7 @@ namespace SyvoZa.Controllers
 
                 if (!listaLotes.Any())
                 {
-                    ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorNoExistenLotes;
+                    TempData["ErrorLote"] = WebResource.Resource.MensajeErrorNoExistenLotes;
                     return RedirectToAction("Registro", "Lote");
                 }
 
@@ -623,7 +624,7 @@ namespace SyvoZa.Controllers
         {
             if (!ModelState.IsValid)
             {
-                ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorDatosIncompletos;
+                TempData["ErrorLote"] = WebResource.Resource.MensajeErrorDatosIncompletos;
                 return RedirectToAction("Listado", "Lote");
             }
 
@@ -691,7 +692,7 @@ namespace SyvoZa.Controllers
             }
         }
 
-        [AllowAnonymous]
+        [Authorize]
         public JsonResult BuscarRegistroDiario(int idLote, string fechaRegistro)
         {
             var diccionario = new Dictionary<string, string>();
@@ -826,6 +827,7 @@ namespace SyvoZa.Controllers
             }
         }
 
+        [Authorize]
         public FileStreamResult ExportarExcelRegistroDiario(int pagina, int idLote)
         {
             try
@@ -846,6 +848,7 @@ namespace SyvoZa.Controllers
             }
         }
 
+        [NonAction]
         public void InsertarRegistroLocalDatosDordalix(int idDetalleLote)
         {
             try
@@ -967,6 +970,7 @@ namespace SyvoZa.Controllers
 
         }
 
+        [NonAction]
         public void ActualizarRegistroLocalDatosDordalix(int idDetalleLote)
         {
             try
@@ -1122,7 +1126,7 @@ namespace SyvoZa.Controllers
 
             if (!listaLotes.Any())
             {
-                return RedirectToAction("Registro", "Lote");
+                return PartialView("_ListadoResultadoLotes", listaLotes);
             }
 
             var textoError = TempData["ErrorLote"] as string;
@@ -1158,7 +1162,7 @@ namespace SyvoZa.Controllers
                 if (!listaLotes.Any())
                 {
                     ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorNoExistenLotes;
-                    return RedirectToAction("Registro", "Lote");
+                    return PartialView("_SeleccionarListadoResultado", listaLotes);
                 }
 
                 return PartialView("_SeleccionarListadoResultado",listaLotes);

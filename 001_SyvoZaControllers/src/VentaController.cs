@@ -52,7 +52,7 @@ namespace SyvoZa.Controllers
             if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorDatosIncompletos;
-                return View();
+                return Registro();
             }
 
             try
@@ -64,7 +64,7 @@ namespace SyvoZa.Controllers
                 else
                 {
                     ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorDatosRegistrados;
-                    return View();
+                    return Registro();
                 }
             }
             catch (Exception ex)
@@ -119,7 +119,7 @@ namespace SyvoZa.Controllers
             if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorDatosIncompletos;
-                return View();
+                return Listado();
             }
 
             try
@@ -143,7 +143,7 @@ namespace SyvoZa.Controllers
             if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorDatosIncompletos;
-                return View();
+                return View(new List<Venta>());
             }
 
             try
@@ -315,7 +315,7 @@ namespace SyvoZa.Controllers
             if (!listaLotes.Any())
             {
                 ViewBag.ErrorMessage = WebResource.Resource.MensajeErrorNoExistenLotes;
-                return RedirectToAction(@"Registro", @"Venta");
+                return PartialView(@"_ListadoResultado", listaLotes);
             }
 
             return PartialView(@"_ListadoResultado", listaLotes);

@@ -229,8 +229,8 @@ namespace SyvoZa.BusinessLogic.Logic
             bool status = false;
             using (QuataNoEntities _Context = new QuataNoEntities())
             {
-                // modelo.Valor.Trim() is called without a null check, unlike in RegistrarCatalogo.
-                Catalogo consulta = _Context.Catalogo.FirstOrDefault(x => (x.Nombre == modelo.Nombre.Trim() || x.Valor == modelo.Valor.Trim()) && x.Habilitado == true && x.EsBorrado == false);
+                // An empty value matches no entry, as RegistrarCatalogo stores it as null.
+                Catalogo consulta = _Context.Catalogo.FirstOrDefault(x => (x.Nombre == modelo.Nombre.Trim() || (!String.IsNullOrEmpty(modelo.Valor) && x.Valor == modelo.Valor.Trim())) && x.Habilitado == true && x.EsBorrado == false);
 
                 if (consulta != null)
                 {

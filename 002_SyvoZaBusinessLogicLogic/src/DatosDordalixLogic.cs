@@ -120,11 +120,11 @@ namespace SyvoZa.BusinessLogic.Logic
 					}
 					else
 					{
-						// A missing line is created only for Tiporg "EBA". The insert's result is
-						// not checked, so this path keeps result true.
+						// A missing line is created only for Tiporg "EBA", and the result is the
+						// insert's.
 						if (modelo.Tiporg == "EBA")
 						{
-							InsertarDatosDordalix(modelo);
+							result = InsertarDatosDordalix(modelo);
 						}
 						else
 						{
@@ -183,8 +183,8 @@ namespace SyvoZa.BusinessLogic.Logic
 
 		/// <summary>
 		/// The number is the prefix plus one more than the count of distinct Numdoc values on
-		/// non-deleted lines, padded to five digits. For example, 12 distinct documents with prefix
-		/// "VT" give "VT00013". The count covers documents of every prefix.
+		/// all lines, deleted ones included, padded to five digits. For example, 12 distinct
+		/// documents with prefix "VT" give "VT00013". The count covers documents of every prefix.
 		/// </summary>
 		public static string GenerarNumeroDocumentoDordalix(string prefijoDocumento)
 		{
@@ -193,9 +193,8 @@ namespace SyvoZa.BusinessLogic.Logic
 
 			using (QuataNoEntities db = new QuataNoEntities())
 			{
-				// Deleting all lines of a document lowers this count, so later numbers depend on
-				// what is still undeleted.
-				var totalCount = db.DatosDordalix.Where(x => x.EsBorrado == false)
+				// Deleted lines still count, so a deleted document's number is never given again.
+				var totalCount = db.DatosDordalix
 					.Select(x => x.Numdoc).Distinct().ToList().Count();
 
 				if (totalCount > 0)

@@ -265,9 +265,8 @@ namespace SyvoZa.BusinessLogic.Logic
                     AppendNumberCell("CA" + row.ToString(), ele.CloroUltimoBebedero.ToString().Replace(',', '.'), dataRow, 8);
                     AppendTextCell("CB" + row.ToString(), (ele.MedicacionesVacunaciones > 0) ? CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(ele.MedicacionesVacunaciones).Nombre : " ---- ", dataRow, 8);
                     AppendNumberCell("CC" + row.ToString(), ele.Fumigaciones.ToString().Replace(',', '.'), dataRow, 8);
-                    // Written as text. Any commas in the observation text are also changed to dots
-                    // by the Replace.
-                    AppendTextCell("CD" + row.ToString(), ele.Observaciones.ToString().Replace(',', '.'), dataRow, 8);
+                    // Written as text, as the user typed it.
+                    AppendTextCell("CD" + row.ToString(), ele.Observaciones.ToString(), dataRow, 8);
                     AppendNumberCell("CE" + row.ToString(), ele.CostoReferenteDiario.ToString().Replace(',', '.'), dataRow, 8);
 
 

@@ -151,7 +151,7 @@ namespace SyvoZa.BusinessLogic.Logic
         /// <returns></returns>
         public static bool EliminarIncubadora(Incubadora modelo)
         {
-            // Stays true even when no incubator matches the Id, because a miss does not change it.
+            // Turns false when no incubator matches the Id.
             bool eliminado = true;
             Incubadora incubadora = new Incubadora();
 
@@ -170,6 +170,10 @@ namespace SyvoZa.BusinessLogic.Logic
                         incubadora.Habilitado = false;
                         incubadora.EsBorrado = true;
                         incubadora.FechaActualizacion = DateTime.Now;
+                    }
+                    else
+                    {
+                        eliminado = false;
                     }
 
                     // Runs even when nothing was found, saving no changes in that case.
@@ -221,8 +225,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     }
                     else
                     {
-                        // An unknown Id is reported as false, unlike EliminarIncubadora which
-                        // reports true.
+                        // An unknown Id is reported as false, as in EliminarIncubadora.
                         actualizado = false;
                     }
                 }

@@ -1206,7 +1206,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 }
 
                 // Pesos
-                decimal diferenciaSexos = decimal.One;
+                decimal diferenciaSexos = decimal.Zero;
                 if (modelo.PesoHembras > 0)
                 {
                     diferenciaSexos = (modelo.PesoMachos - modelo.PesoHembras) / modelo.PesoHembras;
@@ -1353,11 +1353,12 @@ namespace SyvoZa.BusinessLogic.Logic
         {
             decimal decimalValor = 0;
 
-            // Empty input and one specific encoded form of zero both give 0; any other text must
-            // parse with invariant culture or a FormatException propagates.
+            // Empty input and one specific encoded form of zero both give 0; any other text, with a
+            // decimal comma read as a point, must parse with invariant culture or a FormatException
+            // propagates.
             if (!string.IsNullOrEmpty(valor) && !object.Equals(valor, "0%2C000"))
             {
-                decimalValor = decimal.Parse(valor, CultureInfo.InvariantCulture);
+                decimalValor = decimal.Parse(valor.Replace(',', '.'), CultureInfo.InvariantCulture);
             }
 
             return decimalValor;
@@ -1645,7 +1646,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (galpon != null)
                 {
-                    var lote = entidad.Lote.FirstOrDefault(x => x.IdGalpon == galpon.IdGalpon && x.EsLoteAbierto == true && x.Habilitado == true && x.EsBorrado == false);
+                    var lote = entidad.Lote.FirstOrDefault(x => entidad.Galpon.Any(g => g.IdGalpon == x.IdGalpon && g.IdSupervisor == idSupervisor && g.Habilitado == true && g.EsBorrado == false) && x.EsLoteAbierto == true && x.Habilitado == true && x.EsBorrado == false);
 
                     if (lote != null)
                     {
@@ -1678,7 +1679,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (galpon != null)
                 {
-                    var lote = entidad.Lote.FirstOrDefault(x => x.IdGalpon == galpon.IdGalpon && x.EsLoteAbierto == true && x.Habilitado == true && x.EsBorrado == false);
+                    var lote = entidad.Lote.FirstOrDefault(x => entidad.Galpon.Any(g => g.IdGalpon == x.IdGalpon && g.IdGalponero == idGalponero && g.Habilitado == true && g.EsBorrado == false) && x.EsLoteAbierto == true && x.Habilitado == true && x.EsBorrado == false);
 
                     if (lote != null)
                     {

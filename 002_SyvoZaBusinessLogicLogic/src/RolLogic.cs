@@ -32,11 +32,11 @@ namespace SyvoZa.BusinessLogic.Logic
                     // the check and SaveChanges is not caught here.
                     if (!ValidarRolRegistrado(modelo))
                     {
-                        // Unlike the other registrars, Nombre and Descripcion are copied
-                        // untrimmed, while ValidarRolRegistrado compares against the trimmed name.
+                        // Nombre is stored trimmed, as ValidarRolRegistrado compares against the
+                        // trimmed name; Descripcion is copied untrimmed.
                         Rol registroRol = new Rol
                         {
-                            Nombre = modelo.Nombre,
+                            Nombre = modelo.Nombre.Trim(),
                             Descripcion = modelo.Descripcion,
                             FechaCreacion = DateTime.Now,
                             FechaActualizacion = DateTime.Now,

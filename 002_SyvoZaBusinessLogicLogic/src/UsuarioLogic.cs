@@ -324,9 +324,13 @@ namespace SyvoZa.BusinessLogic.Logic
                         // which hides it from every filtered lookup.
                         usuario.EsBorrado = true;
                         // On a miss nothing is tracked, SaveChanges writes nothing, and the method
-                        // still returns true.
+                        // returns false.
                         usuario.FechaActualizacion = DateTime.Now;
 
+                    }
+                    else
+                    {
+                        estado = false;
                     }
                     //aplico los cambios en la bd
                     db.SaveChanges();

@@ -164,13 +164,13 @@ namespace SyvoZa.BusinessLogic.Logic
 			catch (Exception ex)
 			{
 				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: CalculoValoresRegistroVenta >> Excepción: " + ex);
-				return new Venta();
+				throw;
 			}
 		}
 
 		/// <summary>
-		/// Parses with the invariant culture, so only a dot is accepted as the decimal separator.
-		/// Null or empty input gives 0.
+		/// A decimal comma is read as a decimal point, and the rest is parsed with the invariant
+		/// culture. Null or empty input gives 0.
 		/// </summary>
 		public static decimal ObtenerValorDecimalDeString(string valor)
 		{
@@ -179,7 +179,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			// This exact literal is returned as 0 instead of being parsed.
 			if (!string.IsNullOrEmpty(valor) && valor != "0%2C000")
 			{
-				valorResultado = decimal.Parse(valor, CultureInfo.InvariantCulture);
+				valorResultado = decimal.Parse(valor.Replace(',', '.'), CultureInfo.InvariantCulture);
 			}
 
 			return valorResultado;

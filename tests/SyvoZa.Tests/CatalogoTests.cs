@@ -50,6 +50,9 @@ namespace SyvoZa.Tests
             Redirige(controlador.Eliminar(new Catalogo { IdCatalogo = IdCatalogo("Engorde") }), "Confirmacion", "EliminarRegistro");
             Redirige(controlador.Registro(new Catalogo { Nombre = "Engorde", Descripcion = "Engorde nuevo", Valor = "ALI-004" }), "Confirmacion", "Index");
             Assert.Single(CatalogoLogic.ObtenerListaCatalogosActivosDadoTipoCatalogo("TipoAlimento"), c => c.Nombre == "Engorde" && c.Descripcion == "Engorde nuevo");
+
+            // An entry without a value does not repeat the entries that have none.
+            Redirige(controlador.Registro(new Catalogo { Nombre = "Quintal", Descripcion = "Cien libras" }), "Confirmacion", "Index");
         }
     }
 }

@@ -101,6 +101,23 @@ namespace SyvoZa.Tests
         }
 
         [Fact]
+        public void ListadoConRegistroDeHoyOIncompletoVuelveConLaListaDeLotes()
+        {
+            var idLote = CrearLote();
+            var hoy = PrimerDia(idLote);
+            hoy.FechaNuevoRegistro = DateTime.Today.ToString("dd/MM/yyyy");
+            RegistrarDia(hoy);
+
+            var controlador = Controlador<DordalixController>();
+            Rechaza(controlador, controlador.Listado(new Lote { IdLote = idLote }), WebResource.Resource.MensajeErrorFechaRegistro);
+            Assert.Equal(new[] { idLote }, ((List<Lote>)controlador.ViewBag.ListaLotes).Select(x => x.IdLote));
+            controlador = Controlador<DordalixController>();
+            controlador.ModelState.AddModelError("IdLote", "requerido");
+            Rechaza(controlador, controlador.Listado(new Lote()), WebResource.Resource.MensajeErrorDatosIncompletos);
+            Assert.Equal(new[] { idLote }, ((List<Lote>)controlador.ViewBag.ListaLotes).Select(x => x.IdLote));
+        }
+
+        [Fact]
         public void NumeroDeDocumentoContableSiguePrefijoYCuentaTambienParaUnDiaSinDocumento()
         {
             var idLote = CrearLote();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using SyvoZa.BusinessLogic.Logic;
 using SyvoZa.Controllers;
 using SyvoZa.DataAccess;
@@ -57,9 +58,23 @@ namespace SyvoZa.Tests
             Redirige(controlador.Registro(GalponModelo("Galpón 1", "G1", supervisor, galponero)), "Confirmacion", "Index");
             controlador = Controlador<GalponController>();
             Rechaza(controlador, controlador.Registro(GalponModelo(" Galpón 1", "G9", supervisor, galponero)), MensajeErrorDatosRegistrados);
+            Assert.NotEmpty((List<Usuario>)controlador.ViewBag.ListaSupervisores);
             controlador = Controlador<GalponController>();
             Rechaza(controlador, controlador.Registro(GalponModelo("Galpón 9", "G1 ", supervisor, galponero)), MensajeErrorDatosRegistrados);
             Assert.Single(GalponLogic.ObtenerListaGalponesActivos());
+
+            // An incomplete form, new or changed, comes back with the supervisor and house worker lists.
+            controlador = Controlador<GalponController>();
+            controlador.ModelState.AddModelError("Nombre", "requerido");
+            Rechaza(controlador, controlador.Registro(GalponModelo("", "G2", supervisor, galponero)), MensajeErrorDatosIncompletos);
+            Assert.NotEmpty((List<Usuario>)controlador.ViewBag.ListaGalponeros);
+            controlador = Controlador<GalponController>();
+            controlador.ModelState.AddModelError("Nombre", "requerido");
+            var cambio = GalponModelo("", "G1", supervisor, galponero);
+            cambio.IdGalpon = GalponLogic.ObtenerListaGalponesActivos().Single().IdGalpon;
+            Rechaza(controlador, controlador.Actualizar(cambio), MensajeErrorActualizarRegistro);
+            Assert.NotEmpty((List<Usuario>)controlador.ViewBag.ListaSupervisores);
+            Assert.NotEmpty((List<Usuario>)controlador.ViewBag.ListaGalponeros);
         }
     }
 }

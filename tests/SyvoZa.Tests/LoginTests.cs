@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Web.Mvc;
 using SyvoZa.Controllers;
 using SyvoZa.DataAccess.Models;
@@ -30,6 +31,30 @@ namespace SyvoZa.Tests
             var resultado = Assert.IsType<ViewResult>(controlador.Login(new LoginModel { Username = "admin", Password = "otra" }));
             Assert.Equal("Index", resultado.ViewName);
             Assert.Equal(WebResource.Resource.MensajeErrorDatosIncorrectos, controlador.ViewBag.ErrorMessage);
+        }
+
+        /// <summary>What MVC answers an anonymous request for the action: null when no action of that name can be asked for.</summary>
+        private static ActionResult SinSesion<T>(string accion) where T : Controller, new()
+        {
+            var contexto = Controlador<T>(null).ControllerContext;
+            var descriptor = new ReflectedControllerDescriptor(typeof(T)).FindAction(contexto, accion);
+            if (descriptor == null) return null;
+            var autorizacion = new AuthorizationContext(contexto, descriptor);
+            foreach (var filtro in FilterProviders.Providers.GetFilters(contexto, descriptor).Select(f => f.Instance).OfType<IAuthorizationFilter>())
+                filtro.OnAuthorization(autorizacion);
+            return autorizacion.Result ?? new EmptyResult();
+        }
+
+        [Fact]
+        public void SinSesionNoSeEntreganRegistrosDeLotesNiSePuedenPedirLasLineasContables()
+        {
+            Assert.IsType<HttpUnauthorizedResult>(SinSesion<DordalixController>("ObtenerDatosDordalix"));
+            Assert.IsType<HttpUnauthorizedResult>(SinSesion<LoteController>("BuscarRegistroDiario"));
+            Assert.IsType<HttpUnauthorizedResult>(SinSesion<LoteController>("ExportarExcelRegistroDiario"));
+            Assert.Null(SinSesion<DordalixController>("InsertarRegistroLocalDatosDordalixFaltante"));
+            Assert.Null(SinSesion<DordalixController>("ActualizarRegistroDordalix"));
+            Assert.Null(SinSesion<LoteController>("InsertarRegistroLocalDatosDordalix"));
+            Assert.Null(SinSesion<LoteController>("ActualizarRegistroLocalDatosDordalix"));
         }
     }
 }

@@ -115,6 +115,8 @@ namespace SyvoZa.Tests
         {
             int supervisorConLote = NuevoUsuario("supervisor1", "Supervisor"), galponeroConLote = NuevoUsuario("galponero1", "Galponero");
             int supervisorSinLote = NuevoUsuario("supervisor2", "Supervisor"), galponeroSinLote = NuevoUsuario("galponero2", "Galponero");
+            // Their first house has no flock; the open one is in their second house.
+            NuevoGalpon("Galpón 0", supervisorConLote, galponeroConLote);
             NuevoLote(NuevoGalpon("Galpón 1", supervisorConLote, galponeroConLote), NuevaIncubadora("Incubadora Norte"));
             NuevoGalpon("Galpón 2", supervisorSinLote, galponeroSinLote);
 

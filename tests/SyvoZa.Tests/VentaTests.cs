@@ -68,6 +68,8 @@ namespace SyvoZa.Tests
         [Fact]
         public void PedidoRepetidoEnElLoteSeAvisaYUnidadDePesoDeClienteNoProcesadoraEsLibra()
         {
+            // With no flock the partial listing is an empty one (a child action cannot redirect).
+            Assert.Empty(Assert.IsType<List<Lote>>(Assert.IsType<PartialViewResult>(Controlador<VentaController>()._ListadoResultado()).Model));
             var loteA = CrearLote("Lote A", 1);
             var loteB = CrearLote("Lote B", 2);
             var idCliente = Cliente("0990000000001", "Distribuidor");
@@ -80,6 +82,26 @@ namespace SyvoZa.Tests
 
             Assert.Equal("(libras)", Datos(controlador.ObtenerUnidadPeso(idCliente))["UnidadPeso"]);
             Assert.Equal(CatalogoLogic.ObtenerIdCatalogoDadoNombre("LB"), VentaLogic.ObtenerListaVentasDadoIdLote(loteA).Single().UnidadPeso);
+
+            // A decimal comma is a decimal point; a weight that is no number saves nothing.
+            var coma = Venta(idCliente, loteB, "P-9");
+            coma.PesoVivo = "450,5";
+            Redirige(controlador.Registro(coma), "Confirmacion", "Index");
+            Assert.Equal(450.5m, VentaLogic.ObtenerListaVentasDadoIdLote(loteB).Single().PesoVivo);
+            coma.PesoVivo = "cuatrocientos";
+            coma.NumeroPedido = "P-10";
+            Assert.IsNotType<RedirectToRouteResult>(controlador.Registro(coma));
+            Assert.Single(VentaLogic.ObtenerListaVentasDadoIdLote(loteB));
+
+            // Incomplete forms come back with what their pages list.
+            var invalido = Controlador<VentaController>();
+            invalido.ModelState.AddModelError("IdLote", "requerido");
+            Assert.IsType<ViewResult>(invalido.Registro(coma));
+            Assert.NotEmpty((List<Cliente>)invalido.ViewBag.ListaClientes);
+            Assert.NotEmpty((List<Lote>)invalido.ViewBag.ListaLotes);
+            Assert.IsType<ViewResult>(invalido.Listado(new Lote()));
+            Assert.Equal(1, invalido.ViewBag.IdEstado);
+            Assert.Empty(Modelo<List<Venta>>(invalido.DetalleVenta(new Venta())));
         }
     }
 }
