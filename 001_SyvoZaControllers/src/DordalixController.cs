@@ -367,7 +367,8 @@ namespace SyvoZa.Controllers
         /// Método para actualizar los registros de Dordalix diarios de aves
         /// </summary>
         /// <param name="idDetalleLote">Id del Detalle del Lote</param>
-        [NonAction]
+        [Authorize]
+        [ValidateAntiForgeryToken(Order = 1), HttpPost] // after the sign-in check, so an anonymous call goes to the sign-in page
         public void ActualizarRegistroDordalix(int idDetalleLote)
         {
             try

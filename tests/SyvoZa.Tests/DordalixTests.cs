@@ -17,20 +17,26 @@ namespace SyvoZa.Tests
     /// <summary>
     /// The accounting service stand-in (stubs/ServiceDordalix, built with the solution) on the port of
     /// Web.config's client endpoint. When that port is already served (the running application's
-    /// stand-in), that one is used.
+    /// stand-in), that one is used, and what it received is read from start.sh's log of it.
     /// </summary>
     public sealed class ServicioDordalix : IDisposable
     {
         private const int Puerto = 8090;
         private static readonly string Raiz = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
         private readonly Process proceso;
+        private readonly List<string> salida = new List<string>();
 
         public ServicioDordalix()
         {
             var exe = Path.Combine(Raiz, "stubs/ServiceDordalix/bin/Debug/net48/ServiceDordalix.exe");
             var listo = new ManualResetEventSlim();
             proceso = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Puerto) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true });
-            proceso.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("listening")) listo.Set(); };
+            proceso.OutputDataReceived += (s, e) =>
+            {
+                if (e.Data == null) return;
+                lock (salida) salida.Add(e.Data);
+                if (e.Data.Contains("listening")) listo.Set();
+            };
             proceso.ErrorDataReceived += (s, e) => { };
             proceso.BeginOutputReadLine();
             proceso.BeginErrorReadLine();
@@ -49,6 +55,19 @@ namespace SyvoZa.Tests
             catch (SocketException) { return false; }
         }
 
+        /// <summary>Whether the stand-in logged a line holding every one of the texts (waits a little for it).</summary>
+        public bool Recibio(params string[] textos)
+        {
+            var log = Path.Combine(Raiz, ".run/dordalix.log");
+            for (var limite = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < limite; Thread.Sleep(100))
+            {
+                string[] lineas;
+                lock (salida) lineas = proceso != null ? salida.ToArray() : File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+                if (lineas.Any(l => textos.All(l.Contains))) return true;
+            }
+            return false;
+        }
+
         public void Dispose()
         {
             if (proceso == null) return;
@@ -59,6 +78,10 @@ namespace SyvoZa.Tests
 
     public class DordalixTests : PruebaGranja, IClassFixture<ServicioDordalix>
     {
+        private readonly ServicioDordalix servicio;
+
+        public DordalixTests(ServicioDordalix servicio) { this.servicio = servicio; }
+
         private static List<RegistroDiarioDordalixModel> Pendientes(int idLote)
         {
             return Assert.IsType<List<RegistroDiarioDordalixModel>>(Controlador<DordalixController>().ObtenerDatosDordalix(idLote).Data);
@@ -93,6 +116,11 @@ namespace SyvoZa.Tests
             Assert.All(DatosDordalixLogic.ObtenerListaDatosDordalixDadoNumeroDocumento(primero), x => Assert.True(x.EsInsertadoDordalix));
             Assert.All(DatosDordalixLogic.ObtenerListaDatosDordalixDadoNumeroDocumento(segundo), x => Assert.False(x.EsInsertadoDordalix));
             Assert.Equal(new[] { segundo }, Pendientes(idLote).Select(x => x.DocumentoDordalix));
+
+            // A signed-in user updates the sent document: its accumulated mortality (20) and consumption reach the stand-in.
+            Controlador<DordalixController>().ActualizarRegistroDordalix(int.Parse(pendientes[0].IdDetalleLote));
+            Assert.True(servicio.Recibio("ActualizarRegistroDordalix numdoc=" + primero + " tipoDato=MOR valor=20 ", "-> True"));
+            Assert.True(servicio.Recibio("ActualizarRegistroDordalix numdoc=" + primero + " tipoDato=EBA ", "-> True"));
 
             var controlador = Controlador<DordalixController>();
             Assert.IsType<ViewResult>(controlador.ValidarConexion());

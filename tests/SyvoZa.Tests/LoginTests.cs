@@ -33,7 +33,7 @@ namespace SyvoZa.Tests
             Assert.Equal(WebResource.Resource.MensajeErrorDatosIncorrectos, controlador.ViewBag.ErrorMessage);
         }
 
-        /// <summary>What MVC answers an anonymous request for the action: null when no action of that name can be asked for.</summary>
+        /// <summary>What MVC answers an anonymous POST for the action: null when no action of that name can be asked for.</summary>
         private static ActionResult SinSesion<T>(string accion) where T : Controller, new()
         {
             var contexto = Controlador<T>(null).ControllerContext;
@@ -41,7 +41,10 @@ namespace SyvoZa.Tests
             if (descriptor == null) return null;
             var autorizacion = new AuthorizationContext(contexto, descriptor);
             foreach (var filtro in FilterProviders.Providers.GetFilters(contexto, descriptor).Select(f => f.Instance).OfType<IAuthorizationFilter>())
+            {
                 filtro.OnAuthorization(autorizacion);
+                if (autorizacion.Result != null) break;
+            }
             return autorizacion.Result ?? new EmptyResult();
         }
 
@@ -52,7 +55,7 @@ namespace SyvoZa.Tests
             Assert.IsType<HttpUnauthorizedResult>(SinSesion<LoteController>("BuscarRegistroDiario"));
             Assert.IsType<HttpUnauthorizedResult>(SinSesion<LoteController>("ExportarExcelRegistroDiario"));
             Assert.Null(SinSesion<DordalixController>("InsertarRegistroLocalDatosDordalixFaltante"));
-            Assert.Null(SinSesion<DordalixController>("ActualizarRegistroDordalix"));
+            Assert.IsType<HttpUnauthorizedResult>(SinSesion<DordalixController>("ActualizarRegistroDordalix"));
             Assert.Null(SinSesion<LoteController>("InsertarRegistroLocalDatosDordalix"));
             Assert.Null(SinSesion<LoteController>("ActualizarRegistroLocalDatosDordalix"));
         }

@@ -112,6 +112,10 @@ namespace SyvoZa.Tests
             private readonly bool autenticado;
             public PeticionFalsa(bool autenticado) { this.autenticado = autenticado; }
             public override bool IsAuthenticated { get { return autenticado; } }
+            public override string HttpMethod { get { return "POST"; } }
+            public override System.Collections.Specialized.NameValueCollection Headers { get { return new System.Collections.Specialized.NameValueCollection(); } }
+            public override System.Collections.Specialized.NameValueCollection Form { get { return new System.Collections.Specialized.NameValueCollection(); } }
+            public override System.Collections.Specialized.NameValueCollection QueryString { get { return new System.Collections.Specialized.NameValueCollection(); } }
             public override string ApplicationPath { get { return "/"; } }
             public override string AppRelativeCurrentExecutionFilePath { get { return "~/"; } }
             public override string PathInfo { get { return ""; } }
