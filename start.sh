@@ -3,10 +3,10 @@
 # starts the accounting service stand-in (stubs/ServiceDordalix), fastcgi-mono-server4 and nginx on
 # 127.0.0.1, and serves until stopped (Ctrl+C); stopping it stops all it started.
 # Settings: PORT (web, default 8080), FASTCGI_PORT (default 9001). The stand-in's port is the one of
-# the client endpoint address in 001_SyvoZaControllers/Web.config.
+# the client endpoint address in SyvoZa/Web.config.
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
-web=$root/001_SyvoZaControllers
+web=$root/SyvoZa
 run=$root/.run
 PORT=${PORT:-8080}
 FASTCGI_PORT=${FASTCGI_PORT:-9001}
@@ -15,7 +15,7 @@ export MONO_IOMAP=all
 dotnet build "$root/SyvoZa.sln" -nologo -v q
 mkdir -p "$web/App_Data" "$run/nginx"
 if [ ! -f "$web/App_Data/QuataNo.sqlite" ]; then
-  sqlite3 "$web/App_Data/QuataNo.sqlite" < "$root/003_SyvoZaDataAccess/Database/QuataNo.sql"
+  sqlite3 "$web/App_Data/QuataNo.sqlite" < "$root/SyvoZa.DataAccess/Database/QuataNo.sql"
   echo "Database created: $web/App_Data/QuataNo.sqlite"
 fi
 

@@ -1,6 +1,6 @@
 // Stand-in for the accounting system's (Dordalix) web service.
 // Written from the calls the project makes (see the client contract in
-// 001_SyvoZaControllers/src/SyvoZa/ServiceDordalixReference); it is not the
+// SyvoZa/ServiceDordalixReference); it is not the
 // real service. It keeps its lines in memory while it runs.
 //
 // Usage: mono ServiceDordalix.exe [port]   (default port 8090)
