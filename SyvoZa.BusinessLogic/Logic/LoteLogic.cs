@@ -642,7 +642,7 @@ namespace SyvoZa.BusinessLogic.Logic
         public static List<DetalleLote> ObtenerListaRegistrosDiariosDadoIdLote(int idLote, int idDetalleLote)
         {
             var listItems = new List<DetalleLote>();
-            DetalleLote registrodEditado = new DetalleLote();
+            DetalleLote registroEditado = new DetalleLote();
 
             using (var entidad = new QuataNoEntities())
             {
@@ -659,13 +659,13 @@ namespace SyvoZa.BusinessLogic.Logic
                         {
                             if (idDetalleLote == item.IdDetalleLote)
                             {
-                                registrodEditado = item;
+                                registroEditado = item;
                             }
                         }
 
                         // The edited log is left out of the list; if the id is not found, the
                         // empty placeholder is removed, which leaves the list unchanged.
-                        listItems.Remove(registrodEditado);
+                        listItems.Remove(registroEditado);
                     }
                 }
             }
@@ -969,7 +969,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 var error = ex.EntityValidationErrors.SelectMany(x => x.ValidationErrors).Select(x => x.ErrorMessage);
                 var fullError = string.Join("; ", error);
 
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarRegistrioDiario >> Excepción: " + fullError);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: ActualizarRegistroDiario >> Excepción: " + fullError);
                 resultado = false;
             }
 
@@ -1119,10 +1119,10 @@ namespace SyvoZa.BusinessLogic.Logic
                 modelo.ProgramaLuzHorarios = !string.IsNullOrEmpty(modeloInicial.ProgramaLuzHorarios) ? modeloInicial.ProgramaLuzHorarios : "0";
                 // Water and chlorine readings are rounded to whole units with banker's rounding,
                 // so 2.5 becomes 2 and 3.5 becomes 4.
-                modelo.LecturasAgua = (decimal)Math.Round(ObtenerValorDecimalDeString(modeloInicial.LecturasAgua), 0, MidpointRounding.ToEven);
-                modelo.ConsumoAguaLitros = (decimal)Math.Round(ObtenerValorDecimalDeString(modeloInicial.ConsumoAguaLitros), 0, MidpointRounding.ToEven);
-                modelo.CloroPrimerBebedero = (decimal)Math.Round(ObtenerValorDecimalDeString(modeloInicial.CloroPrimerBebedero), 0, MidpointRounding.ToEven);
-                modelo.CloroUltimoBebedero = (decimal)Math.Round(ObtenerValorDecimalDeString(modeloInicial.CloroUltimoBebedero), 0, MidpointRounding.ToEven);
+                modelo.LecturasAgua = Math.Round(ObtenerValorDecimalDeString(modeloInicial.LecturasAgua), 0, MidpointRounding.ToEven);
+                modelo.ConsumoAguaLitros = Math.Round(ObtenerValorDecimalDeString(modeloInicial.ConsumoAguaLitros), 0, MidpointRounding.ToEven);
+                modelo.CloroPrimerBebedero = Math.Round(ObtenerValorDecimalDeString(modeloInicial.CloroPrimerBebedero), 0, MidpointRounding.ToEven);
+                modelo.CloroUltimoBebedero = Math.Round(ObtenerValorDecimalDeString(modeloInicial.CloroUltimoBebedero), 0, MidpointRounding.ToEven);
                 modelo.MedicacionesVacunaciones = modeloInicial.MedicacionesVacunaciones;
                 modelo.Fumigaciones = modeloInicial.Fumigaciones;
                 modelo.Observaciones = !string.IsNullOrEmpty(modeloInicial.Observaciones) ? modeloInicial.Observaciones : string.Empty;
@@ -1132,11 +1132,11 @@ namespace SyvoZa.BusinessLogic.Logic
                 // Valores obtenidos por edad
                 modelo.GramosDia = Convert.ToInt32(ObtenerReferenciaConsumoMixto(edad).Valor1);
                 modelo.AcumuladoGramosDia = Convert.ToInt32(ObtenerReferenciaConsumoMixto(edad).Valor2);
-                modelo.DatosReferenciaMixtoPeso = (decimal)Convert.ToInt32(ObtenerReferenciaPesosMixtos(edad).Valor1);
+                modelo.DatosReferenciaMixtoPeso = Convert.ToInt32(ObtenerReferenciaPesosMixtos(edad).Valor1);
                 modelo.DatosReferenciaMixtoConversion = decimal.Parse(ObtenerReferenciaPesosMixtos(edad).Valor2, CultureInfo.InvariantCulture);
-                modelo.DatosReferenciaMixtoGanancia = (decimal)Convert.ToInt32(ObtenerReferenciaPesosMixtos(edad).Valor3);
-                modelo.DatosReferenciaMachoPeso = (decimal)Convert.ToInt32(ObtenerReferenciaPesosMachos(edad).Valor1);
-                modelo.DatosReferenciaHembraPeso = (decimal)Convert.ToInt32(ObtenerReferenciaPesosHembras(edad).Valor1);
+                modelo.DatosReferenciaMixtoGanancia = Convert.ToInt32(ObtenerReferenciaPesosMixtos(edad).Valor3);
+                modelo.DatosReferenciaMachoPeso = Convert.ToInt32(ObtenerReferenciaPesosMachos(edad).Valor1);
+                modelo.DatosReferenciaHembraPeso = Convert.ToInt32(ObtenerReferenciaPesosHembras(edad).Valor1);
 
                 var registroDiarioAnterior = ObtenerListaRegistrosDiariosActivosPorLote(modelo.IdLote); // Registros Diarios anteriores
 
@@ -1157,13 +1157,13 @@ namespace SyvoZa.BusinessLogic.Logic
                 int mortalidadAcumulada = mortalidadDiaria + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().MortalidadAcumulada : 0); // Validar si es el primer registro del lote y si está en la base de datos
                 // A batch with CantidadPollos of zero, or an id not found (which yields an empty
                 // Lote), makes this throw and the whole calculation return an empty DetalleLote.
-                decimal porcenMortalidadDiaria = (decimal)mortalidadDiaria / (decimal)cantidadPollosInicial;
-                decimal porcenMortalidadAcumulada = (decimal)mortalidadAcumulada / (decimal)cantidadPollosInicial;
+                decimal porcenMortalidadDiaria = (decimal)mortalidadDiaria / cantidadPollosInicial;
+                decimal porcenMortalidadAcumulada = (decimal)mortalidadAcumulada / cantidadPollosInicial;
                 int saldoPollos = cantidadPollosInicial - mortalidadAcumulada;
 
                 // Sacos
                 decimal saldoPollosDecimal = (decimal)(cantidadPollosInicial * modelo.GramosDia) / 40000;
-                saldoPollosDecimal = (decimal)Math.Round(saldoPollosDecimal, 0, MidpointRounding.ToEven);
+                saldoPollosDecimal = Math.Round(saldoPollosDecimal, 0, MidpointRounding.ToEven);
                 int acumuladoGramosDia = modelo.AcumuladoGramosDia;
                 decimal acumuladoIngresos = modelo.Ingreso + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().AcumuladoIngresos : 0);
                 decimal consumoDiaSaco = (modelo.ConsumoB1 + modelo.ConsumoB2 + modelo.ConsumoB3 + modelo.ConsumoB4) + modelo.ConsumoAlimentoComercial;
@@ -1175,34 +1175,34 @@ namespace SyvoZa.BusinessLogic.Logic
                 // Datos del consumo Gramos
                 decimal consumoGramosDecimal = (((modelo.ConsumoB1 + modelo.ConsumoB2 + modelo.ConsumoB3 + modelo.ConsumoB4) + modelo.ConsumoAlimentoComercial) * 40 * 1000) / saldoPollos;
                 decimal consumoGramosAcumulado = consumoGramosDecimal + (decimal)(registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoAcumuladoRealGramos : 0);
-                decimal relacionConsumoReferenciaedad;
-                decimal ConsumoTomaSacosFinal = 0;
+                decimal relacionConsumoReferenciaEdad;
+                decimal consumoTomaSacosFinal = 0;
                 // Physical count consumption is intake received so far minus what is left in the
                 // silos; a negative count leaves it at zero.
                 if (modelo.TomaFisicaSilosSacos >= 0)
                 {
-                    ConsumoTomaSacosFinal = acumuladoIngresos - modelo.TomaFisicaSilosSacos;
+                    consumoTomaSacosFinal = acumuladoIngresos - modelo.TomaFisicaSilosSacos;
                 }
 
                 // Daily grams from the physical count use the difference against the previous
                 // log's counted sacks; e.g. counted 25 today, 20 before, 8000 birds gives
                 // 5*40000/8000 = 25 g.
-                decimal ConsumoGramosDecimalTomaFisica = ((ConsumoTomaSacosFinal) - (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoSacosTomaFisica : 0)) * 40 * 1000 / saldoPollos;
-                decimal ConsumoGramosDecimalTomaFisicAcumulado = 0;
+                decimal consumoGramosDecimalTomaFisica = ((consumoTomaSacosFinal) - (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoSacosTomaFisica : 0)) * 40 * 1000 / saldoPollos;
+                decimal consumoGramosDecimalTomaFisicaAcumulado = 0;
                 // A negative daily physical figure does not add to the running total, which then
                 // stays zero for this log rather than carrying the previous value.
-                if (ConsumoGramosDecimalTomaFisica >= 0)
+                if (consumoGramosDecimalTomaFisica >= 0)
                 {
-                    ConsumoGramosDecimalTomaFisicAcumulado = ConsumoGramosDecimalTomaFisica + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoAcumuladoTomaFisicaGramos : 0);
+                    consumoGramosDecimalTomaFisicaAcumulado = consumoGramosDecimalTomaFisica + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoAcumuladoTomaFisicaGramos : 0);
                 }
 
                 if (modelo.GramosDia > 0)
                 {
-                    relacionConsumoReferenciaedad = ConsumoGramosDecimalTomaFisica / modelo.GramosDia;
+                    relacionConsumoReferenciaEdad = consumoGramosDecimalTomaFisica / modelo.GramosDia;
                 }
                 else
                 {
-                    relacionConsumoReferenciaedad = 0;
+                    relacionConsumoReferenciaEdad = 0;
                 }
 
                 // Pesos
@@ -1247,7 +1247,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 {
                     // Feed conversion: counted sacks times 40 kg over flock mass; e.g. 400 sacks
                     // gives 16000/16000 = 1.0.
-                    conversionTomaFisica = ConsumoTomaSacosFinal * 40 / cantidadGramosMixto;
+                    conversionTomaFisica = consumoTomaSacosFinal * 40 / cantidadGramosMixto;
                 }
                 else
                 {
@@ -1260,7 +1260,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 decimal valorReferenciaMixto = decimal.Parse(ObtenerReferenciaPesosMixtos(modelo.Edad).Valor2, CultureInfo.InvariantCulture);
                 if (cantidadGramosMixto > 0 && valorReferenciaMixto > 0)
                 {
-                    conversionTomaFisicaDivTemp = ConsumoTomaSacosFinal * 40 / cantidadGramosMixto / valorReferenciaMixto;
+                    conversionTomaFisicaDivTemp = consumoTomaSacosFinal * 40 / cantidadGramosMixto / valorReferenciaMixto;
                 }
                 else
                 {
@@ -1320,10 +1320,10 @@ namespace SyvoZa.BusinessLogic.Logic
                 modelo.Saldo = saldo;
                 modelo.GramosRegistro = Convert.ToInt32(Math.Round(consumoGramosDecimal, 0, MidpointRounding.ToEven));
                 modelo.ConsumoAcumuladoRealGramos = Convert.ToInt32(Math.Round(consumoGramosAcumulado, 0, MidpointRounding.ToEven));
-                modelo.ConsumoSacosTomaFisica = ConsumoTomaSacosFinal;
-                modelo.GramosTomaFisica = Convert.ToInt32(Math.Round(ConsumoGramosDecimalTomaFisica, 0, MidpointRounding.ToEven));
-                modelo.ConsumoAcumuladoTomaFisicaGramos = ConsumoGramosDecimalTomaFisicAcumulado;
-                modelo.PorcentajeConsumoReferencia = relacionConsumoReferenciaedad;
+                modelo.ConsumoSacosTomaFisica = consumoTomaSacosFinal;
+                modelo.GramosTomaFisica = Convert.ToInt32(Math.Round(consumoGramosDecimalTomaFisica, 0, MidpointRounding.ToEven));
+                modelo.ConsumoAcumuladoTomaFisicaGramos = consumoGramosDecimalTomaFisicaAcumulado;
+                modelo.PorcentajeConsumoReferencia = relacionConsumoReferenciaEdad;
                 modelo.DiferenciaMaHe = diferenciaSexos;
                 modelo.PesoMixto = pesoMixto;
                 modelo.GananciaDia = gananciaDia;
@@ -1447,9 +1447,9 @@ namespace SyvoZa.BusinessLogic.Logic
                 {
                     // Eliminar registros diarios
                     var listRegistrosDiarios = entidad.DetalleLote.Where(x => x.IdLote == modelo.IdLote).Distinct().ToList();
-                    foreach (var registron in listRegistrosDiarios)
+                    foreach (var registroDiario in listRegistrosDiarios)
                     {
-                        entidad.DetalleLote.Remove(registron);
+                        entidad.DetalleLote.Remove(registroDiario);
                         entidad.SaveChanges();
                     }
 
@@ -1516,7 +1516,7 @@ namespace SyvoZa.BusinessLogic.Logic
             resultado.Page = page;
             // pageSize is zero, so dividing gives infinity or NaN before the int cast; the result
             // is not a meaningful page count.
-            resultado.NumberOfPages = (int)Math.Ceiling((double)totCount / (double)pageSize);
+            resultado.NumberOfPages = (int)Math.Ceiling((double)totCount / pageSize);
             resultado.PageSize = pageSize;
 
             return resultado;
@@ -1880,85 +1880,85 @@ namespace SyvoZa.BusinessLogic.Logic
         /// Obtener consumos por registro diario para dordalix
         /// </summary>
         /// <returns></returns>
-        public static List<Tuple<string, decimal>> ObtenerConsumosPorRegistroDiarioParaDordalix(DetalleLote registrodDiario)
+        public static List<Tuple<string, decimal>> ObtenerConsumosPorRegistroDiarioParaDordalix(DetalleLote registroDiario)
         {
             var items = new List<Tuple<string, decimal>>();
 
             // Amounts of 0.001 or less are treated as no consumption; an unreadable catalogue name
             // becomes an empty string rather than failing.
-            if (registrodDiario.ConsumoB1 > 0.001m)
-            {
-                string nombreComidaB1;
-                try
-                {
-                    nombreComidaB1 = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registrodDiario.TipoAlimentoB1).Valor;
-                }
-                catch (Exception)
-                {
-                    nombreComidaB1 = string.Empty;
-                }
-
-                items.Add(Tuple.Create(nombreComidaB1, registrodDiario.ConsumoB1));
-            }
-
-            if (registrodDiario.ConsumoB2 > 0.001m)
-            {
-                string nombreComidaB1;
-                try
-                {
-                    nombreComidaB1 = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registrodDiario.TipoAlimentoB2).Valor;
-                }
-                catch (Exception)
-                {
-                    nombreComidaB1 = string.Empty;
-                }
-
-                items.Add(Tuple.Create(nombreComidaB1, registrodDiario.ConsumoB2));
-            }
-
-            if (registrodDiario.ConsumoB3 > 0.001m)
-            {
-                string nombreComidaB1;
-                try
-                {
-                    nombreComidaB1 = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registrodDiario.TipoAlimentoB3).Valor;
-                }
-                catch (Exception)
-                {
-                    nombreComidaB1 = string.Empty;
-                }
-
-                items.Add(Tuple.Create(nombreComidaB1, registrodDiario.ConsumoB3));
-            }
-
-            if (registrodDiario.ConsumoB4 > 0.001m)
-            {
-                string nombreComidaB1;
-                try
-                {
-                    nombreComidaB1 = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registrodDiario.TipoAlimentoB4).Valor;
-                }
-                catch (Exception)
-                {
-                    nombreComidaB1 = string.Empty;
-                }
-
-                items.Add(Tuple.Create(nombreComidaB1, registrodDiario.ConsumoB4));
-            }
-
-            if (registrodDiario.ConsumoAlimentoComercial > 0)
+            if (registroDiario.ConsumoB1 > 0.001m)
             {
                 string nombreComida;
                 try
                 {
-                    nombreComida = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registrodDiario.TipoAlimentoComercial).Valor;
+                    nombreComida = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registroDiario.TipoAlimentoB1).Valor;
                 }
                 catch (Exception)
                 {
                     nombreComida = string.Empty;
                 }
 
-                items.Add(Tuple.Create(nombreComida, (decimal)registrodDiario.ConsumoAlimentoComercial));
+                items.Add(Tuple.Create(nombreComida, registroDiario.ConsumoB1));
+            }
+
+            if (registroDiario.ConsumoB2 > 0.001m)
+            {
+                string nombreComida;
+                try
+                {
+                    nombreComida = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registroDiario.TipoAlimentoB2).Valor;
+                }
+                catch (Exception)
+                {
+                    nombreComida = string.Empty;
+                }
+
+                items.Add(Tuple.Create(nombreComida, registroDiario.ConsumoB2));
+            }
+
+            if (registroDiario.ConsumoB3 > 0.001m)
+            {
+                string nombreComida;
+                try
+                {
+                    nombreComida = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registroDiario.TipoAlimentoB3).Valor;
+                }
+                catch (Exception)
+                {
+                    nombreComida = string.Empty;
+                }
+
+                items.Add(Tuple.Create(nombreComida, registroDiario.ConsumoB3));
+            }
+
+            if (registroDiario.ConsumoB4 > 0.001m)
+            {
+                string nombreComida;
+                try
+                {
+                    nombreComida = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registroDiario.TipoAlimentoB4).Valor;
+                }
+                catch (Exception)
+                {
+                    nombreComida = string.Empty;
+                }
+
+                items.Add(Tuple.Create(nombreComida, registroDiario.ConsumoB4));
+            }
+
+            if (registroDiario.ConsumoAlimentoComercial > 0)
+            {
+                string nombreComida;
+                try
+                {
+                    nombreComida = CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(registroDiario.TipoAlimentoComercial).Valor;
+                }
+                catch (Exception)
+                {
+                    nombreComida = string.Empty;
+                }
+
+                items.Add(Tuple.Create(nombreComida, (decimal)registroDiario.ConsumoAlimentoComercial));
             }
 
             return items;

@@ -159,7 +159,7 @@ namespace SyvoZa.Controllers
                             continue;
                         }
 
-                        var registroKeop = new RegistroDiarioDordalixModel
+                        var registroDiarioDordalix = new RegistroDiarioDordalixModel
                         {
                             IdDetalleLote = registroDiario.IdDetalleLote.ToString(), 
                             IdLote = registroDiario.IdLote.ToString(), 
@@ -169,7 +169,7 @@ namespace SyvoZa.Controllers
                             DocumentoDordalix = registro.NumeroDocumentoDordalix.ToString() 
                         };
 
-                        registroDordalix.Add(registroKeop);
+                        registroDordalix.Add(registroDiarioDordalix);
                     }
 
                     JsonConvert.SerializeObject(registroDordalix.ToList());
@@ -224,15 +224,15 @@ namespace SyvoZa.Controllers
                 {
                     var registrosDordalixCursor = DatosDordalixLogic.ObtenerListaDatosDordalixDadoNumeroDocumento(numeroDocumentoDordalix);
 
-                    foreach (var registroKeopCursor in registrosDordalixCursor)
+                    foreach (var registroDordalixCursor in registrosDordalixCursor)
                     {
-                        if (Equals(registroKeopCursor.Tiporg, Settings.Default.DordalixTiporgMortalidad))
+                        if (Equals(registroDordalixCursor.Tiporg, Settings.Default.DordalixTiporgMortalidad))
                         {
-                            datosDordalixMortalidad = registroKeopCursor;
+                            datosDordalixMortalidad = registroDordalixCursor;
                         }
                         else
                         {
-                            datosDordalixConsumo.Add(registroKeopCursor);
+                            datosDordalixConsumo.Add(registroDordalixCursor);
                         }
                     }
 
@@ -293,38 +293,38 @@ namespace SyvoZa.Controllers
 
                         if (datosDordalixConsumo.Any())
                         {
-                            foreach (var registroKeopConsumo in datosDordalixConsumo)
+                            foreach (var registroDordalixConsumo in datosDordalixConsumo)
                             {
-                                var fechaCreacion = registroKeopConsumo.FechaCreacion.ToString("yyyy-MM-dd");
+                                var fechaCreacion = registroDordalixConsumo.FechaCreacion.ToString("yyyy-MM-dd");
 
                                 var resultado = cliente.InsertarRegistroDordalix
                                 (
-                                    registroKeopConsumo.Codemp,
-                                    registroKeopConsumo.Tiporg,
-                                    registroKeopConsumo.Numdoc,
-                                    registroKeopConsumo.Codart,
-                                    registroKeopConsumo.Numren,
-                                    registroKeopConsumo.Tipdoc,
-                                    registroKeopConsumo.Codalm,
-                                    registroKeopConsumo.Coduni,
-                                    registroKeopConsumo.Cantot,
-                                    registroKeopConsumo.Cosuni,
-                                    registroKeopConsumo.Costot,
-                                    registroKeopConsumo.Totven,
-                                    registroKeopConsumo.Codcli,
-                                    registroKeopConsumo.Codven,
-                                    registroKeopConsumo.Codusu,
-                                    registroKeopConsumo.Codmon,
-                                    registroKeopConsumo.Codcen,
-                                    registroKeopConsumo.Ordenproduccion,
-                                    registroKeopConsumo.Numite,
-                                    registroKeopConsumo.Nomart,
-                                    registroKeopConsumo.Cantid,
-                                    registroKeopConsumo.Preuni,
-                                    registroKeopConsumo.Totren,
-                                    registroKeopConsumo.Codiva,
-                                    registroKeopConsumo.Valcot,
-                                    registroKeopConsumo.Totext,
+                                    registroDordalixConsumo.Codemp,
+                                    registroDordalixConsumo.Tiporg,
+                                    registroDordalixConsumo.Numdoc,
+                                    registroDordalixConsumo.Codart,
+                                    registroDordalixConsumo.Numren,
+                                    registroDordalixConsumo.Tipdoc,
+                                    registroDordalixConsumo.Codalm,
+                                    registroDordalixConsumo.Coduni,
+                                    registroDordalixConsumo.Cantot,
+                                    registroDordalixConsumo.Cosuni,
+                                    registroDordalixConsumo.Costot,
+                                    registroDordalixConsumo.Totven,
+                                    registroDordalixConsumo.Codcli,
+                                    registroDordalixConsumo.Codven,
+                                    registroDordalixConsumo.Codusu,
+                                    registroDordalixConsumo.Codmon,
+                                    registroDordalixConsumo.Codcen,
+                                    registroDordalixConsumo.Ordenproduccion,
+                                    registroDordalixConsumo.Numite,
+                                    registroDordalixConsumo.Nomart,
+                                    registroDordalixConsumo.Cantid,
+                                    registroDordalixConsumo.Preuni,
+                                    registroDordalixConsumo.Totren,
+                                    registroDordalixConsumo.Codiva,
+                                    registroDordalixConsumo.Valcot,
+                                    registroDordalixConsumo.Totext,
                                     fechaCreacion
                                 );
 
@@ -335,7 +335,7 @@ namespace SyvoZa.Controllers
                                 }
                                 else
                                 {
-                                    DatosDordalixLogic.ActualizarDatosDordalixInsertado(registroKeopConsumo);
+                                    DatosDordalixLogic.ActualizarDatosDordalixInsertado(registroDordalixConsumo);
                                 }
                             }
 
@@ -454,16 +454,8 @@ namespace SyvoZa.Controllers
 
                 datosDordalixMortalidad.Cantot = registroDiario.MortalidadDiaria;
 
-                try
-                {
-                    datosDordalixMortalidad.Cosuni = 0.0M;
-                    datosDordalixMortalidad.Costot = 0.0M;
-                }
-                catch (Exception)
-                {
-                    datosDordalixMortalidad.Cosuni = 0.0M;
-                    datosDordalixMortalidad.Costot = 0.0M;
-                }
+                datosDordalixMortalidad.Cosuni = 0.0M;
+                datosDordalixMortalidad.Costot = 0.0M;
 
                 datosDordalixMortalidad.Totven = datosDordalixMortalidad.Cosuni * datosDordalixMortalidad.Cantot;
 

@@ -887,7 +887,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Tipdoc = Properties.Settings.Default.DordalixTipdoc;
                 datosDordalix.Codalm = Properties.Settings.Default.DordalixCodalmMortalidad;
                 datosDordalix.Coduni = Properties.Settings.Default.DordalixCoduniMortalidad;
-                datosDordalix.Cantot = (decimal)registrodiario.MortalidadDiaria;
+                datosDordalix.Cantot = registrodiario.MortalidadDiaria;
 
 
                 datosDordalix.Cosuni = 0;
@@ -903,7 +903,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Ordenproduccion = lote.OrdenProduccion;
                 datosDordalix.Numite = nroRenglon;
                 datosDordalix.Nomart = Properties.Settings.Default.DordalixNomart;
-                datosDordalix.Cantid = (decimal)registrodiario.MortalidadDiaria;
+                datosDordalix.Cantid = registrodiario.MortalidadDiaria;
                 datosDordalix.Preuni = datosDordalix.Cosuni;
                 datosDordalix.Totren = datosDordalix.Costot;
                 datosDordalix.Codiva = Properties.Settings.Default.DordalixCodiva;
@@ -1001,7 +1001,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Tipdoc = Properties.Settings.Default.DordalixTipdoc;
                 datosDordalix.Codalm = Properties.Settings.Default.DordalixCodalmMortalidad;
                 datosDordalix.Coduni = Properties.Settings.Default.DordalixCoduniMortalidad;
-                datosDordalix.Cantot = (decimal)registrodiario.MortalidadDiaria;
+                datosDordalix.Cantot = registrodiario.MortalidadDiaria;
 
 
                 datosDordalix.Cosuni = 0;
@@ -1017,7 +1017,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Ordenproduccion = lote.OrdenProduccion;
                 datosDordalix.Numite = nroRenglon;
                 datosDordalix.Nomart = Properties.Settings.Default.DordalixNomart;
-                datosDordalix.Cantid = (decimal)registrodiario.MortalidadDiaria;
+                datosDordalix.Cantid = registrodiario.MortalidadDiaria;
                 datosDordalix.Preuni = datosDordalix.Cosuni;
                 datosDordalix.Totren = datosDordalix.Costot;
                 datosDordalix.Codiva = Properties.Settings.Default.DordalixCodiva;
