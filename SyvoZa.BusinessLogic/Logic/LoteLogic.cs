@@ -1338,7 +1338,7 @@ namespace SyvoZa.BusinessLogic.Logic
             }
             catch (Exception ex)
             {
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: CalculoValoresRegistroDiario >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> LoteLogic >> Método: CalcularValoresRegistroDiario >> Excepción: " + ex);
 
                 return new DetalleLote();
             }

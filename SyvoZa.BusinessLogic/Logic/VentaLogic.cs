@@ -163,7 +163,7 @@ namespace SyvoZa.BusinessLogic.Logic
 			}
 			catch (Exception ex)
 			{
-				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: CalculoValoresRegistroVenta >> Excepción: " + ex);
+				Log4NetLogger.Error("Se produjo una excepción en la aplicación >> VentaLogic >> Método: CalcularValoresRegistroVenta >> Excepción: " + ex);
 				throw;
 			}
 		}

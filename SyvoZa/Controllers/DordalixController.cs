@@ -56,7 +56,7 @@ namespace SyvoZa.Controllers
             }
             catch (Exception ex)
             {
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: Seleccionar >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Dordalix >> Método: Listado >> Excepción: " + ex);
                 return View("../Error/Error");
             }
         }
@@ -113,7 +113,7 @@ namespace SyvoZa.Controllers
             }
             catch (Exception ex)
             {
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: Seleccionar >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Dordalix >> Método: Listado >> Excepción: " + ex);
                 return View("../Error/Error");
             }
         }
@@ -185,7 +185,7 @@ namespace SyvoZa.Controllers
             {
                 resultado["error"] = "1";
                 resultado["mensaje"] = Resource.MensajeErrorDordalixObtenerRegistros;
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: ValidarRegistroNuevoLote >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Dordalix >> Método: ObtenerDatosDordalix >> Excepción: " + ex);
                 return Json(resultado, JsonRequestBehavior.AllowGet);
             }
         }

@@ -53,7 +53,7 @@ namespace SyvoZa.Controllers
                 // Any exception from validation or role lookup is logged and shown as the shared
                 // error view.
                 Log4NetLogger.Error(
-                    "Se produjo una excepción en la aplicación >> Controlador: Inicio >> Método: Login >> Excepción: " + ex);
+                    "Se produjo una excepción en la aplicación >> Controlador: Login >> Método: Login >> Excepción: " + ex);
                 return View("../Error/Error");
             }
         }

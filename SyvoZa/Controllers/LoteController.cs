@@ -635,7 +635,7 @@ namespace SyvoZa.Controllers
             }
             catch (Exception ex)
             {
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: fechaFinalizacionLote >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: FechaFinalizacionLote >> Excepción: " + ex);
                 return View("../Error/Error");
             }
         }
@@ -1279,7 +1279,7 @@ namespace SyvoZa.Controllers
             }
             catch (Exception ex)
             {
-                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: ActualizarRegistroDiario >> Excepción: " + ex);
+                Log4NetLogger.Error("Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: UpdateRegistroDiario >> Excepción: " + ex);
                 resultado = false;
             }
             return resultado;

@@ -236,7 +236,7 @@ namespace SyvoZa.Controllers
             {
                 data[@"success"] = "0";
                 data[@"mensaje"] = WebResource.Resource.MensajeErrorCalculoValores;
-                Log4NetLogger.Error(@"Se produjo una excepción en la aplicación >> Controlador: Lote >> Método: ObtenerValoresRegistroDiario >> Excepción: " + ex);
+                Log4NetLogger.Error(@"Se produjo una excepción en la aplicación >> Controlador: Venta >> Método: ObtenerValoresRegistroVenta >> Excepción: " + ex);
 
                 return Json(data, JsonRequestBehavior.AllowGet);
             }
