@@ -134,7 +134,7 @@ namespace SyvoZa.Controllers
                 /* ------------------------------ */
                 var registrosDiarios = LoteLogic.ObtenerListaRegistrosDiariosActivosPorLote(idLote);
 
-                var registroDordalix = new List<RegistroDiarioDordalixModel>();
+                var registrosDordalix = new List<RegistroDiarioDordalixModel>();
 
                 if (registrosDiarios.Any())
                 {
@@ -169,12 +169,12 @@ namespace SyvoZa.Controllers
                             DocumentoDordalix = registro.NumeroDocumentoDordalix.ToString() 
                         };
 
-                        registroDordalix.Add(registroDiarioDordalix);
+                        registrosDordalix.Add(registroDiarioDordalix);
                     }
 
-                    JsonConvert.SerializeObject(registroDordalix.ToList());
+                    JsonConvert.SerializeObject(registrosDordalix.ToList());
 
-                    return Json(registroDordalix, JsonRequestBehavior.AllowGet);
+                    return Json(registrosDordalix, JsonRequestBehavior.AllowGet);
                 }
 
                 resultado["error"] = "1";
@@ -423,9 +423,7 @@ namespace SyvoZa.Controllers
 
                 var galpon = GalponLogic.ObtenerGalponDadoIdGalpon(lote.IdGalpon);
 
-                var idMaximoItem = 0;
-
-                idMaximoItem = idMaximoItem + 1;
+                var nroRenglon = 1;
 
                 var datosDordalixMortalidad = new DatosDordalix();
 
@@ -444,7 +442,7 @@ namespace SyvoZa.Controllers
                     datosDordalixMortalidad.Codart = string.Empty;
                 }
                 
-                datosDordalixMortalidad.Numren = idMaximoItem;
+                datosDordalixMortalidad.Numren = nroRenglon;
 
                 datosDordalixMortalidad.Tipdoc = Settings.Default.DordalixTipdoc;
 
@@ -471,7 +469,7 @@ namespace SyvoZa.Controllers
 
                 datosDordalixMortalidad.Ordenproduccion = lote.OrdenProduccion;
 
-                datosDordalixMortalidad.Numite = idMaximoItem;
+                datosDordalixMortalidad.Numite = nroRenglon;
 
                 datosDordalixMortalidad.Nomart = Settings.Default.DordalixNomart;
 
@@ -502,7 +500,7 @@ namespace SyvoZa.Controllers
                 {
                     foreach (var consumoDordalix in consumosDordalix)
                     {
-                        idMaximoItem++;
+                        nroRenglon++;
 
                         var datosDordalix = new DatosDordalix();
 
@@ -514,7 +512,7 @@ namespace SyvoZa.Controllers
 
                         datosDordalix.Codart = consumoDordalix.Item1;
 
-                        datosDordalix.Numren = idMaximoItem;
+                        datosDordalix.Numren = nroRenglon;
 
                         datosDordalix.Tipdoc = Settings.Default.DordalixTipdoc;
 
@@ -542,7 +540,7 @@ namespace SyvoZa.Controllers
 
                         datosDordalix.Ordenproduccion = lote.OrdenProduccion;
 
-                        datosDordalix.Numite = idMaximoItem;
+                        datosDordalix.Numite = nroRenglon;
 
                         datosDordalix.Nomart = Settings.Default.DordalixNomart;
 

@@ -286,14 +286,14 @@ namespace SyvoZa.Controllers
         {
             // The stored house and the selector lists are loaded before validation because both
             // failure paths re-render Editar with the persisted data, not the posted values.
-            var actualizarGalpon = GalponLogic.ObtenerGalponDadoIdGalpon(modelo.IdGalpon);
+            var galpon = GalponLogic.ObtenerGalponDadoIdGalpon(modelo.IdGalpon);
             ViewBag.ListaSupervisores = UsuarioLogic.ObtenerListaUsuariosSupervisores();
             ViewBag.ListaGalponeros = UsuarioLogic.ObtenerListaUsuariosGalponeros();
 
             if (!ModelState.IsValid)
             {
                 ViewBag.ErrorMessage = Resource.MensajeErrorActualizarRegistro;
-                return View("Editar", actualizarGalpon);
+                return View("Editar", galpon);
             }
 
             try
@@ -311,7 +311,7 @@ namespace SyvoZa.Controllers
                 else
                 {
                     ViewBag.ErrorMessage = Resource.MensajeErrorActualizarRegistro;
-                    return View("Editar", actualizarGalpon);
+                    return View("Editar", galpon);
                 }
             }
             catch (Exception ex)

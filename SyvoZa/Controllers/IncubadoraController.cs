@@ -105,9 +105,9 @@ namespace SyvoZa.Controllers
             {
                 // An incubator still used by an active batch must not be deleted, so this check
                 // has to run before the deletion.
-                var activo = LoteLogic.ValidarLoteActivoDadoIdIncubadora(modelo.IdIncubadora);
+                var tieneLoteActivo = LoteLogic.ValidarLoteActivoDadoIdIncubadora(modelo.IdIncubadora);
 
-                if (!activo)
+                if (!tieneLoteActivo)
                 {
                     var estadoTrx = IncubadoraLogic.EliminarIncubadora(modelo);
 

@@ -67,9 +67,9 @@ namespace SyvoZa.Controllers
                 var idUsuario = BusinessLogic.Logic.UsuarioLogic.ObtenerUsuarioDadoUsername(User.Identity.Name).IdUsuario;
                 modelo.IdUsuario = idUsuario;
 
-                var fechaUltimoLote =
+                var fechaCreacionLote =
                     BusinessLogic.Logic.LoteLogic.ObtenerFechaUltimoLoteRegistradoPorGalpon(modelo.IdGalpon);
-                modelo.FechaCreacion = fechaUltimoLote;
+                modelo.FechaCreacion = fechaCreacionLote;
                 
                 //Registrar Lote
                 if (BusinessLogic.Logic.LoteLogic.RegistrarLote(modelo))
@@ -257,8 +257,8 @@ namespace SyvoZa.Controllers
             var diccionario = new Dictionary<string, string>();
             try
             {
-                var diasemana = new CultureInfo("es-ES").DateTimeFormat.GetDayName(DateTime.Today.DayOfWeek);
-                modelo.Dia = diasemana;
+                var diaSemana = new CultureInfo("es-ES").DateTimeFormat.GetDayName(DateTime.Today.DayOfWeek);
+                modelo.Dia = diaSemana;
                 modelo.Fecha = DateTime.Now;
                 var detalleLote = LoteLogic.CalcularValoresRegistroDiario(modelo);
 
@@ -321,9 +321,9 @@ namespace SyvoZa.Controllers
                 {
                     fechaRegistroDiario = DateTime.Parse(modelo.FechaNuevoRegistro, CultureInfo.CreateSpecificCulture("es-ES"));
                 }
-                var diadelasemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistroDiario.DayOfWeek);
+                var diaDeLaSemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistroDiario.DayOfWeek);
 
-                modelo.Dia = diadelasemana;
+                modelo.Dia = diaDeLaSemana;
                 modelo.Fecha = fechaRegistroDiario;
 
                 var edadMinimaRegistro = BusinessLogic.Logic.LoteLogic.CalcularEdadParaRegistroDiarioPorLote(modelo.IdLote);
@@ -370,9 +370,9 @@ namespace SyvoZa.Controllers
                     fechaRegistroDiario = DateTime.Parse(modelo.FechaNuevoRegistro, CultureInfo.CreateSpecificCulture("es-ES"));
                 }
                 
-                var diadelasemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistroDiario.DayOfWeek);
+                var diaDeLaSemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistroDiario.DayOfWeek);
 
-                modelo.Dia = diadelasemana;
+                modelo.Dia = diaDeLaSemana;
                 modelo.Fecha = fechaRegistroDiario;
 
                 var edadMinimaRegistro = BusinessLogic.Logic.LoteLogic.CalcularEdadParaRegistroDiarioPorLote(modelo.IdLote);
@@ -597,8 +597,8 @@ namespace SyvoZa.Controllers
             try
             {
                 //Validar que el Lote no tenga registros dordalix pendientes
-                var validarRegistrosDordalix = LoteLogic.ValidarLoteConRegistrosDordalixPendientes(modelo.IdLote);
-                if (validarRegistrosDordalix)
+                var tieneRegistrosDordalixPendientes = LoteLogic.ValidarLoteConRegistrosDordalixPendientes(modelo.IdLote);
+                if (tieneRegistrosDordalixPendientes)
                 {
                     var mensajeError = WebResource.Resource.MensajeErrorDatosDordalixPendientes;
                     TempData["ErrorLote"] = mensajeError;
@@ -646,16 +646,16 @@ namespace SyvoZa.Controllers
             var diccionario = new Dictionary<string, string>();
             try
             {
-                var validarLoteRegistrando =
+                var lotesAbiertos =
                     LoteLogic.ObtenerListaLotesAbiertosPorGalpon(idGalpon);
-                if ((!validarLoteRegistrando.Any()))
+                if ((!lotesAbiertos.Any()))
                 {
                     var anio = DateTime.Now.Year;
-                    var nroregistros = LoteLogic.ObtenerCantidadLotesRegistradosPorGalpon(idGalpon, anio) + 1;
+                    var numeroLote = LoteLogic.ObtenerCantidadLotesRegistradosPorGalpon(idGalpon, anio) + 1;
                    
                     
                     diccionario["success"] = "1";
-                    diccionario["NumeroLote"] = nroregistros.ToString();
+                    diccionario["NumeroLote"] = numeroLote.ToString();
                 }
                 else
                 {
@@ -833,11 +833,11 @@ namespace SyvoZa.Controllers
             try
             {
                 var listaRegistrosDiario = LoteLogic.ObtenerRegistroDiarioPorLoteParaExportacion(idLote);
-                var rutafoto = Server.MapPath("~/assets/images/logo.png");
+                var rutaFoto = Server.MapPath("~/assets/images/logo.png");
 
                 
                 var excel = new ExcelLogic();
-                var stream = excel.GenerarReporteRegistroDiario(listaRegistrosDiario, rutafoto);
+                var stream = excel.GenerarReporteRegistroDiario(listaRegistrosDiario, rutaFoto);
                 stream.Position = 0;
                 return new MicrosoftExcelStreamResult(stream, "RegistroDiario.xlsx");
             }
@@ -856,21 +856,20 @@ namespace SyvoZa.Controllers
                 
                 //Generar Nro Documento de Dordalix
                 var numeroDocumentoDordalix = DatosDordalixLogic.GenerarNumeroDocumentoDordalix(Properties.Settings.Default.PrefijoDocumentoDordalix);
-                var registrodiario = LoteLogic.ObtenerRegistroDiarioDadoIdDetalleLote(idDetalleLote);
-                registrodiario.NumeroDocumentoDordalix = numeroDocumentoDordalix;
-                var lote = LoteLogic.ObtenerLoteDadoIdLote(registrodiario.IdLote);
+                var registroDiario = LoteLogic.ObtenerRegistroDiarioDadoIdDetalleLote(idDetalleLote);
+                registroDiario.NumeroDocumentoDordalix = numeroDocumentoDordalix;
+                var lote = LoteLogic.ObtenerLoteDadoIdLote(registroDiario.IdLote);
                 var galpon = GalponLogic.ObtenerGalponDadoIdGalpon(lote.IdGalpon);
                 //Actualizar Registro Diario con el Nro Documento de Dordalix
                 if (galpon.IdGalpon != 14)
                 {
-                    LoteLogic.ActualizarNumeroDocumentoDordalixRegistroDiario(registrodiario);
+                    LoteLogic.ActualizarNumeroDocumentoDordalixRegistroDiario(registroDiario);
                 }
-                var nroRenglon = 0;
+                var nroRenglon = 1;
 
 
 
                 //Insertando Datos para Dordalix de Mortalidad
-                nroRenglon = nroRenglon + 1;
                 var datosDordalix = new DatosDordalix();
                 datosDordalix.Codemp = Properties.Settings.Default.DordalixCodemp;
                 datosDordalix.Tiporg = Properties.Settings.Default.DordalixTiporgMortalidad;
@@ -887,7 +886,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Tipdoc = Properties.Settings.Default.DordalixTipdoc;
                 datosDordalix.Codalm = Properties.Settings.Default.DordalixCodalmMortalidad;
                 datosDordalix.Coduni = Properties.Settings.Default.DordalixCoduniMortalidad;
-                datosDordalix.Cantot = registrodiario.MortalidadDiaria;
+                datosDordalix.Cantot = registroDiario.MortalidadDiaria;
 
 
                 datosDordalix.Cosuni = 0;
@@ -903,13 +902,13 @@ namespace SyvoZa.Controllers
                 datosDordalix.Ordenproduccion = lote.OrdenProduccion;
                 datosDordalix.Numite = nroRenglon;
                 datosDordalix.Nomart = Properties.Settings.Default.DordalixNomart;
-                datosDordalix.Cantid = registrodiario.MortalidadDiaria;
+                datosDordalix.Cantid = registroDiario.MortalidadDiaria;
                 datosDordalix.Preuni = datosDordalix.Cosuni;
                 datosDordalix.Totren = datosDordalix.Costot;
                 datosDordalix.Codiva = Properties.Settings.Default.DordalixCodiva;
                 datosDordalix.Valcot = Properties.Settings.Default.DordalixValcot;
                 datosDordalix.Totext = datosDordalix.Costot;
-                datosDordalix.FechaCreacion = registrodiario.Fecha;
+                datosDordalix.FechaCreacion = registroDiario.Fecha;
 
 
 
@@ -918,7 +917,7 @@ namespace SyvoZa.Controllers
                     DatosDordalixLogic.InsertarDatosDordalix(datosDordalix);
                 }
                 //Guardar Insumos de Consumo de Registro Diario
-                var listaConsumosParaDordalix = LoteLogic.ObtenerConsumosPorRegistroDiarioParaDordalix(registrodiario);
+                var listaConsumosParaDordalix = LoteLogic.ObtenerConsumosPorRegistroDiarioParaDordalix(registroDiario);
                 if (listaConsumosParaDordalix.Any())
                 {
                     foreach (var consumo in listaConsumosParaDordalix)
@@ -954,7 +953,7 @@ namespace SyvoZa.Controllers
                         datosDordalixConsumo.Codiva = Properties.Settings.Default.DordalixCodiva;
                         datosDordalixConsumo.Valcot = Properties.Settings.Default.DordalixValcot;
                         datosDordalixConsumo.Totext = datosDordalixConsumo.Costot;
-                        datosDordalixConsumo.FechaCreacion = registrodiario.Fecha;
+                        datosDordalixConsumo.FechaCreacion = registroDiario.Fecha;
 
                         if (galpon.IdGalpon != 14)
                         {
@@ -975,20 +974,19 @@ namespace SyvoZa.Controllers
         {
             try
             {
-                var registrodiario = LoteLogic.ObtenerRegistroDiarioDadoIdDetalleLote(idDetalleLote);
+                var registroDiario = LoteLogic.ObtenerRegistroDiarioDadoIdDetalleLote(idDetalleLote);
 
-                var lote = LoteLogic.ObtenerLoteDadoIdLote(registrodiario.IdLote);
+                var lote = LoteLogic.ObtenerLoteDadoIdLote(registroDiario.IdLote);
                 var galpon = GalponLogic.ObtenerGalponDadoIdGalpon(lote.IdGalpon);
-                var nroRenglon = 0;
+                var nroRenglon = 1;
 
 
 
                 //Insertando Datos para Dordalix de Mortalidad
-                nroRenglon = nroRenglon + 1;
                 var datosDordalix = new DatosDordalix();
                 datosDordalix.Codemp = Properties.Settings.Default.DordalixCodemp;
                 datosDordalix.Tiporg = Properties.Settings.Default.DordalixTiporgMortalidad;
-                datosDordalix.Numdoc = registrodiario.NumeroDocumentoDordalix;
+                datosDordalix.Numdoc = registroDiario.NumeroDocumentoDordalix;
                 try
                 {
                     datosDordalix.Codart = galpon.CodigoArticuloDordalix;
@@ -1001,7 +999,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Tipdoc = Properties.Settings.Default.DordalixTipdoc;
                 datosDordalix.Codalm = Properties.Settings.Default.DordalixCodalmMortalidad;
                 datosDordalix.Coduni = Properties.Settings.Default.DordalixCoduniMortalidad;
-                datosDordalix.Cantot = registrodiario.MortalidadDiaria;
+                datosDordalix.Cantot = registroDiario.MortalidadDiaria;
 
 
                 datosDordalix.Cosuni = 0;
@@ -1017,7 +1015,7 @@ namespace SyvoZa.Controllers
                 datosDordalix.Ordenproduccion = lote.OrdenProduccion;
                 datosDordalix.Numite = nroRenglon;
                 datosDordalix.Nomart = Properties.Settings.Default.DordalixNomart;
-                datosDordalix.Cantid = registrodiario.MortalidadDiaria;
+                datosDordalix.Cantid = registroDiario.MortalidadDiaria;
                 datosDordalix.Preuni = datosDordalix.Cosuni;
                 datosDordalix.Totren = datosDordalix.Costot;
                 datosDordalix.Codiva = Properties.Settings.Default.DordalixCodiva;
@@ -1030,7 +1028,7 @@ namespace SyvoZa.Controllers
                 //Editando Datos para Dordalix de Mortalidad
                 BusinessLogic.Logic.DatosDordalixLogic.ActualizarDatosDordalix(datosDordalix);
 
-                var listaConsumosParaDordalix = LoteLogic.ObtenerConsumosPorRegistroDiarioParaDordalix(registrodiario);
+                var listaConsumosParaDordalix = LoteLogic.ObtenerConsumosPorRegistroDiarioParaDordalix(registroDiario);
 
                 //Guardar Insumos de Consumo de Registro Diario
                 if (listaConsumosParaDordalix.Any())
@@ -1041,7 +1039,7 @@ namespace SyvoZa.Controllers
                         var datosDordalixConsumo = new DatosDordalix();
                         datosDordalixConsumo.Codemp = Properties.Settings.Default.DordalixCodemp;
                         datosDordalixConsumo.Tiporg = Properties.Settings.Default.DordalixTiporgConsumo;
-                        datosDordalixConsumo.Numdoc = registrodiario.NumeroDocumentoDordalix;
+                        datosDordalixConsumo.Numdoc = registroDiario.NumeroDocumentoDordalix;
                         datosDordalixConsumo.Codart = consumo.Item1;
                         datosDordalixConsumo.Numren = nroRenglon;
                         datosDordalixConsumo.Tipdoc = Properties.Settings.Default.DordalixTipdoc;
@@ -1072,7 +1070,7 @@ namespace SyvoZa.Controllers
 
                         if (datosDordalixConsumo.Tiporg == Properties.Settings.Default.DordalixTiporgConsumo)
                         {
-                            datosDordalixConsumo.FechaCreacion = registrodiario.FechaCreacion;
+                            datosDordalixConsumo.FechaCreacion = registroDiario.FechaCreacion;
                         }
                         //Editando Datos para Dordalix de Consumo
                         BusinessLogic.Logic.DatosDordalixLogic.ActualizarDatosDordalix(datosDordalixConsumo);
@@ -1094,10 +1092,10 @@ namespace SyvoZa.Controllers
             {
                 var culturaEspanol = new CultureInfo("es-ES");
                var fechaRegistro = DateTime.Parse(fecha, CultureInfo.CreateSpecificCulture("es-ES"));
-               var diasemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistro.DayOfWeek);
+               var diaSemana = culturaEspanol.DateTimeFormat.GetDayName(fechaRegistro.DayOfWeek);
                
                 diccionario["success"] = "1";
-                diccionario["DiaSemana"] = diasemana.ToString();
+                diccionario["DiaSemana"] = diaSemana.ToString();
                 return Json(diccionario, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)

@@ -15,7 +15,6 @@ namespace SyvoZa.Controllers
     {
         #region Variables globales
 
-        private List<Lote> listLotes;
 
         #endregion Variables globales
 
@@ -78,7 +77,6 @@ namespace SyvoZa.Controllers
         [Authorize]
         public ActionResult Listado()
         {
-            listLotes = new List<Lote>();
 
             try
             {
@@ -224,11 +222,11 @@ namespace SyvoZa.Controllers
 
             try
             {
-                Venta listaVentas = VentaLogic.CalcularValoresRegistroVenta(modelo);
+                Venta venta = VentaLogic.CalcularValoresRegistroVenta(modelo);
 
                 data[@"success"] = "1";
-                data[@"PromedioPeso"] = listaVentas.PromedioPeso.ToString(@"0.##", CultureInfo.InvariantCulture);
-                data[@"ValorTotal"] = listaVentas.ValorTotal.ToString(@"0.##", CultureInfo.InvariantCulture);
+                data[@"PromedioPeso"] = venta.PromedioPeso.ToString(@"0.##", CultureInfo.InvariantCulture);
+                data[@"ValorTotal"] = venta.ValorTotal.ToString(@"0.##", CultureInfo.InvariantCulture);
 
                 return Json(data, JsonRequestBehavior.AllowGet);
             }
