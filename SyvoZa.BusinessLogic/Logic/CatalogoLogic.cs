@@ -122,11 +122,11 @@ namespace SyvoZa.BusinessLogic.Logic
             List<Catalogo> lista = new List<Catalogo>();
             using (QuataNoEntities _Context = new QuataNoEntities())
             {
-                List<Catalogo> listaTipoCatalogos = _Context.Catalogo.Where(x => x.Habilitado == true && x.EsBorrado == false).ToList();
+                List<Catalogo> listaCatalogos = _Context.Catalogo.Where(x => x.Habilitado == true && x.EsBorrado == false).ToList();
 
-                if (listaTipoCatalogos.Any())
+                if (listaCatalogos.Any())
                 {
-                    lista = listaTipoCatalogos;
+                    lista = listaCatalogos;
                 }
             }
 
@@ -147,11 +147,11 @@ namespace SyvoZa.BusinessLogic.Logic
             using (QuataNoEntities _Context = new QuataNoEntities())
             {
                 //Obtiene los objetos filtrados por IdTipoCatalogo
-                List<Catalogo> listaTipoCatalogos = _Context.Catalogo.Where(x => x.IdTipoCatalogo == idTipoCatalogo && x.Habilitado == true && x.EsBorrado == false).ToList();
+                List<Catalogo> listaCatalogos = _Context.Catalogo.Where(x => x.IdTipoCatalogo == idTipoCatalogo && x.Habilitado == true && x.EsBorrado == false).ToList();
 
-                if (listaTipoCatalogos.Any())
+                if (listaCatalogos.Any())
                 {
-                    lista = listaTipoCatalogos;
+                    lista = listaCatalogos;
                 }
             }
 
@@ -174,9 +174,6 @@ namespace SyvoZa.BusinessLogic.Logic
                     // type, not only within modelo.IdTipoCatalogo.
                     if (!ValidarCatalogoRegistrado(modelo))
                     {
-                        // proximoId is computed with an extra query but never used in the insert.
-                        int proximoId = ObtenerListaCatalogosActivos().Count;
-
                         Catalogo nuevoRegistro = new Catalogo()
                         {
                             IdTipoCatalogo = modelo.IdTipoCatalogo,

@@ -154,7 +154,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     // Each record triggers its own lot and house lookups, so a long list means one
                     // pair of lookups per row.
                     Lote lote = LoteLogic.ObtenerLoteDadoIdLote(ele.IdLote);
-                    string nombreLote = lote.Codigo;
+                    string codigoLote = lote.Codigo;
                     string nombreGalpon = GalponLogic.ObtenerGalponDadoIdGalpon(lote.IdGalpon).Nombre;
                     string op = lote.OrdenProduccion;
 
@@ -162,7 +162,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     // and built-in number format 2 ("0.00"). Text cells ignore the number format,
                     // but numeric cells show two decimals.
                     AppendTextCell("A" + row.ToString(), nombreGalpon, dataRow, 8);
-                    AppendTextCell("B" + row.ToString(), nombreLote, dataRow, 8);
+                    AppendTextCell("B" + row.ToString(), codigoLote, dataRow, 8);
                     AppendTextCell("C" + row.ToString(), op, dataRow, 8);                    
                     // ToString() follows the current culture, which may write commas. The date is
                     // written as text, so it shows exactly as the culture formatted it, with any
@@ -174,7 +174,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     AppendNumberCell("E" + row.ToString(), ele.Edad.ToString().Replace(',', '.'), dataRow, 8);
                     // This value is written as text, unlike its neighbours, so it is not summed or
                     // formatted as a number in the sheet.
-                    AppendTextCell("F" + row.ToString(), ele.Dia.ToString().Replace(',', '.'), dataRow, 8);
+                    AppendTextCell("F" + row.ToString(), ele.Dia.Replace(',', '.'), dataRow, 8);
                     AppendNumberCell("G" + row.ToString(), ele.Secos.ToString().Replace(',', '.'), dataRow, 8);
                     AppendNumberCell("H" + row.ToString(), ele.Asciticos.ToString().Replace(',', '.'), dataRow, 8);
                     AppendNumberCell("I" + row.ToString(), ele.Descartes.ToString().Replace(',', '.'), dataRow, 8);
@@ -258,7 +258,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     AppendTextCell("BV" + row.ToString(), (ele.AlturaBebederos > 0) ? CatalogoLogic.ObtenerCatalogoDadoIdCatalogo(ele.AlturaBebederos).Nombre : " ---- ", dataRow, 8);
                     // Written as text, so the value appears as ToString() produced it, with commas
                     // changed to dots.
-                    AppendTextCell("BW" + row.ToString(), ele.ProgramaLuzHorarios.ToString().Replace(',', '.'), dataRow, 8);
+                    AppendTextCell("BW" + row.ToString(), ele.ProgramaLuzHorarios.Replace(',', '.'), dataRow, 8);
                     AppendNumberCell("BX" + row.ToString(), ele.LecturasAgua.ToString().Replace(',', '.'), dataRow, 8);
                     AppendNumberCell("BY" + row.ToString(), ele.ConsumoAguaLitros.ToString().Replace(',', '.'), dataRow, 8);
                     AppendNumberCell("BZ" + row.ToString(), ele.CloroPrimerBebedero.ToString().Replace(',', '.'), dataRow, 8);
@@ -367,20 +367,20 @@ namespace SyvoZa.BusinessLogic.Logic
             // </font>
             fonts.Append(fontTitle);
             // <font>
-            Font fontSmalTitle = new Font();
+            Font fontSmallTitle = new Font();
             // Font 3 is a 16 pt bold black font, used by CellFormat 6.
-            fontSmalTitle.Append(new Bold());
+            fontSmallTitle.Append(new Bold());
             // <fontSize>
-            FontSize fontSizeSmalTitle = new FontSize() { Val = 16 };
+            FontSize fontSizeSmallTitle = new FontSize() { Val = 16 };
             // <color>
 
-            Color colorSmalTitle = new Color() { Rgb = new HexBinaryValue() { Value = "000000" } };
+            Color colorSmallTitle = new Color() { Rgb = new HexBinaryValue() { Value = "000000" } };
             // <name>
-            FontName fontNameSmalTitle = new FontName() { Val = "Calibri" };
-            fontSmalTitle.FontSize = fontSizeSmalTitle;
-            fontSmalTitle.Color = colorSmalTitle;
-            fontSmalTitle.FontName = fontNameSmalTitle;
-            fonts.Append(fontSmalTitle);
+            FontName fontNameSmallTitle = new FontName() { Val = "Calibri" };
+            fontSmallTitle.FontSize = fontSizeSmallTitle;
+            fontSmallTitle.Color = colorSmallTitle;
+            fontSmallTitle.FontName = fontNameSmallTitle;
+            fonts.Append(fontSmallTitle);
 
 
             // </font>
@@ -423,12 +423,12 @@ namespace SyvoZa.BusinessLogic.Logic
             fills.Append(fillNone);
 
             //not use default exist fill grey125
-            Fill fillN= new Fill
+            Fill fillGray125= new Fill
             {
                 PatternFill = new PatternFill() {
                               PatternType = PatternValues.Gray125}
                  };//index 1
-            fills.Append(fillN);
+            fills.Append(fillGray125);
 
             Fill fillHeader = new DocumentFormat.OpenXml.Spreadsheet.Fill
             {

@@ -270,12 +270,12 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (lotesAbiertos.Any())
                 {
-                    foreach (var detalle in lotesAbiertos)
+                    foreach (var lote in lotesAbiertos)
                     {
-                        var item = entidad.DetalleLote.Where(x => x.IdLote == detalle.IdLote).ToList();
-                        if (item.Any())
+                        var registrosDiarios = entidad.DetalleLote.Where(x => x.IdLote == lote.IdLote).ToList();
+                        if (registrosDiarios.Any())
                         {
-                            listLotes.Add(detalle);
+                            listLotes.Add(lote);
                         }
                     }
                 }
@@ -299,14 +299,14 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (lotesAbiertos.Any())
                 {
-                    foreach (var detalle in lotesAbiertos)
+                    foreach (var lote in lotesAbiertos)
                     {
                         // The supervisor filter is applied on the logs, so only batches in that
                         // supervisor's shed with at least one log are returned.
-                        var item = entidad.DetalleLote.Where(x => x.Lote.Galpon.IdSupervisor == idSupervisor && x.IdLote == detalle.IdLote).ToList();
-                        if (item.Any())
+                        var registrosDiarios = entidad.DetalleLote.Where(x => x.Lote.Galpon.IdSupervisor == idSupervisor && x.IdLote == lote.IdLote).ToList();
+                        if (registrosDiarios.Any())
                         {
-                            listLotes.Add(detalle);
+                            listLotes.Add(lote);
                         }
                     }
                 }
@@ -330,12 +330,12 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (lotesAbiertos.Any())
                 {
-                    foreach (var detalle in lotesAbiertos)
+                    foreach (var lote in lotesAbiertos)
                     {
-                        var item = entidad.DetalleLote.Where(x => x.Lote.Galpon.IdGalponero == idGalponero && x.IdLote == detalle.IdLote).ToList();
-                        if (item.Any())
+                        var registrosDiarios = entidad.DetalleLote.Where(x => x.Lote.Galpon.IdGalponero == idGalponero && x.IdLote == lote.IdLote).ToList();
+                        if (registrosDiarios.Any())
                         {
-                            listLotes.Add(detalle);
+                            listLotes.Add(lote);
                         }
                     }
                 }
@@ -600,7 +600,7 @@ namespace SyvoZa.BusinessLogic.Logic
         /// <returns>cantidad de registros diarios</returns>
         public static int ObtenerCantidadRegistrosDiariosPorLote(int idLote)
         {
-            int cantidadLotes = 0;
+            int cantidadRegistros = 0;
 
             using (var entidad = new QuataNoEntities())
             {
@@ -608,11 +608,11 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (detalleLote.Any())
                 {
-                    cantidadLotes = detalleLote.Count;
+                    cantidadRegistros = detalleLote.Count;
                 }
             }
 
-            return cantidadLotes;
+            return cantidadRegistros;
         }
 
         /// <summary>
@@ -796,7 +796,7 @@ namespace SyvoZa.BusinessLogic.Logic
         /// <returns></returns>
         public static Parametro ObtenerReferenciaConsumoMixto(int edad)
         {
-            var referenciaPesos = new Parametro();
+            var referenciaConsumo = new Parametro();
 
             string codigoReferencia = "RefConsMixDia" + edad;
 
@@ -806,11 +806,11 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (parametroReferencia != null)
                 {
-                    referenciaPesos = parametroReferencia;
+                    referenciaConsumo = parametroReferencia;
                 }
             }
 
-            return referenciaPesos;
+            return referenciaConsumo;
         }
 
         /// <summary>
@@ -1162,9 +1162,8 @@ namespace SyvoZa.BusinessLogic.Logic
                 int saldoPollos = cantidadPollosInicial - mortalidadAcumulada;
 
                 // Sacos
-                decimal saldoPollosDecimal = (decimal)(cantidadPollosInicial * modelo.GramosDia) / 40000;
-                saldoPollosDecimal = Math.Round(saldoPollosDecimal, 0, MidpointRounding.ToEven);
-                int acumuladoGramosDia = modelo.AcumuladoGramosDia;
+                decimal sacos = (decimal)(cantidadPollosInicial * modelo.GramosDia) / 40000;
+                sacos = Math.Round(sacos, 0, MidpointRounding.ToEven);
                 decimal acumuladoIngresos = modelo.Ingreso + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().AcumuladoIngresos : 0);
                 decimal consumoDiaSaco = (modelo.ConsumoB1 + modelo.ConsumoB2 + modelo.ConsumoB3 + modelo.ConsumoB4) + modelo.ConsumoAlimentoComercial;
                 decimal consumoAcumulado = consumoDiaSaco + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoAcumulado : 0);
@@ -1174,7 +1173,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 // Datos del consumo Gramos
                 decimal consumoGramosDecimal = (((modelo.ConsumoB1 + modelo.ConsumoB2 + modelo.ConsumoB3 + modelo.ConsumoB4) + modelo.ConsumoAlimentoComercial) * 40 * 1000) / saldoPollos;
-                decimal consumoGramosAcumulado = consumoGramosDecimal + (decimal)(registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoAcumuladoRealGramos : 0);
+                decimal consumoGramosAcumulado = consumoGramosDecimal + (registroDiarioAnterior.Any() ? registroDiarioAnterior.OrderByDescending(x => x.Fecha).FirstOrDefault().ConsumoAcumuladoRealGramos : 0);
                 decimal relacionConsumoReferenciaEdad;
                 decimal consumoTomaSacosFinal = 0;
                 // Physical count consumption is intake received so far minus what is left in the
@@ -1242,12 +1241,12 @@ namespace SyvoZa.BusinessLogic.Logic
                 decimal conversionTomaFisica;
                 // Flock mass in kilograms when weights are in grams; e.g. 2000 g * 8000 birds /
                 // 1000 = 16000.
-                decimal cantidadGramosMixto = pesoMixto * saldoPollos / 1000;
-                if (cantidadGramosMixto > 0)
+                decimal kilosMixto = pesoMixto * saldoPollos / 1000;
+                if (kilosMixto > 0)
                 {
                     // Feed conversion: counted sacks times 40 kg over flock mass; e.g. 400 sacks
                     // gives 16000/16000 = 1.0.
-                    conversionTomaFisica = consumoTomaSacosFinal * 40 / cantidadGramosMixto;
+                    conversionTomaFisica = consumoTomaSacosFinal * 40 / kilosMixto;
                 }
                 else
                 {
@@ -1258,9 +1257,9 @@ namespace SyvoZa.BusinessLogic.Logic
                 // The mixed reference is parsed again here by age; a missing or non-numeric Valor2
                 // throws and ends the calculation.
                 decimal valorReferenciaMixto = decimal.Parse(ObtenerReferenciaPesosMixtos(modelo.Edad).Valor2, CultureInfo.InvariantCulture);
-                if (cantidadGramosMixto > 0 && valorReferenciaMixto > 0)
+                if (kilosMixto > 0 && valorReferenciaMixto > 0)
                 {
-                    conversionTomaFisicaDivTemp = consumoTomaSacosFinal * 40 / cantidadGramosMixto / valorReferenciaMixto;
+                    conversionTomaFisicaDivTemp = consumoTomaSacosFinal * 40 / kilosMixto / valorReferenciaMixto;
                 }
                 else
                 {
@@ -1312,8 +1311,7 @@ namespace SyvoZa.BusinessLogic.Logic
                 modelo.PorcentajeMortalidadDiaria = porcenMortalidadDiaria;
                 modelo.PorcentajeMortalidadAcumulada = porcenMortalidadAcumulada;
                 modelo.SaldoPollos = saldoPollos;
-                modelo.Sacos = saldoPollosDecimal;
-                modelo.AcumuladoGramosDia = acumuladoGramosDia;
+                modelo.Sacos = sacos;
                 modelo.AcumuladoIngresos = acumuladoIngresos;
                 modelo.ConsumoDiaSacosRegistro = consumoDiaSaco;
                 modelo.ConsumoAcumulado = consumoAcumulado;
@@ -1825,14 +1823,14 @@ namespace SyvoZa.BusinessLogic.Logic
                 // reported.
                 var lotes = entidad.Lote.Where(x => x.IdLote == idLote && x.Habilitado == true && x.EsBorrado == false && x.IdGalpon == 14).Select(x => x).ToList();
 
-                var listRegistrosDiarios = entidad.DetalleLote.Where(x => x.IdLote == idLote && x.Habilitado == true && x.EsBorrado == false).Select(x => x.NumeroDocumentoDordalix).ToList();
+                var numerosDocumento = entidad.DetalleLote.Where(x => x.IdLote == idLote && x.Habilitado == true && x.EsBorrado == false).Select(x => x.NumeroDocumentoDordalix).ToList();
 
                 if (!lotes.Any())
                 {
-                    foreach (var registroDiario in listRegistrosDiarios)
+                    foreach (var numeroDocumento in numerosDocumento)
                     {
                         // Validar en la tabla de registro de envío DORDALIX
-                        bool validacionDordalix = DatosDordalixLogic.ValidarEstadoEnvioDordalixDadoNumeroDocumento(registroDiario);
+                        bool validacionDordalix = DatosDordalixLogic.ValidarEstadoEnvioDordalixDadoNumeroDocumento(numeroDocumento);
                         // One log whose document is not confirmed as sent is enough to mark the
                         // batch as pending.
                         if (!validacionDordalix)
@@ -2088,9 +2086,9 @@ namespace SyvoZa.BusinessLogic.Logic
         /// <summary>
         /// Obtener el primer registro diario de un lote
         /// </summary>
-        /// <param name="Lote"></param>
+        /// <param name="idLote"></param>
         /// <returns></returns>
-        public static DetalleLoteModel ObtenerPrimerRegistroDiarioDelLote(int Lote)
+        public static DetalleLoteModel ObtenerPrimerRegistroDiarioDelLote(int idLote)
         {
             var item = new DetalleLote();
             var itemReturn = new DetalleLoteModel();
@@ -2099,7 +2097,7 @@ namespace SyvoZa.BusinessLogic.Logic
             {
                 // Only the batch's deleted flag is checked, and the earliest log is picked by
                 // date; with no log an empty model is returned.
-                item = entidad.DetalleLote.Where(x => x.IdLote == Lote && x.Lote.EsBorrado == false && x.Habilitado == true).OrderBy(x => x.Fecha).FirstOrDefault();
+                item = entidad.DetalleLote.Where(x => x.IdLote == idLote && x.Lote.EsBorrado == false && x.Habilitado == true).OrderBy(x => x.Fecha).FirstOrDefault();
 
                 if(item != null)
                 {

@@ -116,11 +116,11 @@ namespace SyvoZa.BusinessLogic.Logic
                 {
                     // A disabled or deleted role yields an empty string even when the user itself
                     // is active.
-                    var roles = baseDatos.Rol.Where(x => x.IdRol == usuario.IdRol && x.Habilitado == true && x.EsBorrado == false).Select(x => x.Nombre).FirstOrDefault();
+                    var nombreRol = baseDatos.Rol.Where(x => x.IdRol == usuario.IdRol && x.Habilitado == true && x.EsBorrado == false).Select(x => x.Nombre).FirstOrDefault();
 
-                    if(roles != null)
+                    if(nombreRol != null)
                     {
-                        rol = roles;
+                        rol = nombreRol;
                     }
                 }
             }
@@ -143,11 +143,11 @@ namespace SyvoZa.BusinessLogic.Logic
 
                 if (usuario != null)
                 {
-                    var roles = baseDatos.Rol.Where(x => x.IdRol == usuario.IdRol && x.Habilitado == true && x.EsBorrado == false).Select(x => x.Nombre).FirstOrDefault();
+                    var nombreRol = baseDatos.Rol.Where(x => x.IdRol == usuario.IdRol && x.Habilitado == true && x.EsBorrado == false).Select(x => x.Nombre).FirstOrDefault();
 
-                    if (roles != null)
+                    if (nombreRol != null)
                     {
-                        rol = roles;
+                        rol = nombreRol;
                     }
                 }
             }

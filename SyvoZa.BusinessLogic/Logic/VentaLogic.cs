@@ -149,7 +149,7 @@ namespace SyvoZa.BusinessLogic.Logic
 
 				if (cantidadPollos > 0)
 				{
-					promedioPeso = pesoVivo / Convert.ToDecimal(cantidadPollos);
+					promedioPeso = pesoVivo / cantidadPollos;
 				}
 				decimal valorTotal = pesoVivo * precioLibra;
 
