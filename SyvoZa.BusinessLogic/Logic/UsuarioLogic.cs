@@ -36,7 +36,7 @@ namespace SyvoZa.BusinessLogic.Logic
                         Usuario usuario = new Usuario();
                         // A new 10-character salt is drawn for every registration, so two users
                         // with the same password get different stored hashes.
-                        string salt = CryptoHelper.GeneratePassword(10);
+                        string salt = CryptoHelper.GenerateSalt(10);
                         // The password is trimmed before hashing. Login must hash the same trimmed
                         // text or the stored value will not match.
                         string passwordNuevo = CryptoHelper.EncodePassword(modelo.Password.Trim(), salt);
@@ -258,7 +258,7 @@ namespace SyvoZa.BusinessLogic.Logic
                     {
                         // The salt is regenerated together with the hash. Salt and hash must
                         // always be written as a pair, or later logins will fail.
-                        string salt = CryptoHelper.GeneratePassword(10);
+                        string salt = CryptoHelper.GenerateSalt(10);
                         string nuevoPassword = CryptoHelper.EncodePassword(modelo.Password.Trim(), salt);
 
                         resultado.Password = nuevoPassword;
@@ -381,7 +381,7 @@ namespace SyvoZa.BusinessLogic.Logic
                         // Every update re-hashes modelo.Password with a fresh salt. The caller
                         // must always send the plain password, and an empty one becomes the new
                         // credential.
-                        string salt = CryptoHelper.GeneratePassword(10);
+                        string salt = CryptoHelper.GenerateSalt(10);
                         string passwordNuevo = CryptoHelper.EncodePassword(modelo.Password.Trim(), salt);
 
                         //seteo los nuevos valores a la Entidad Usuario

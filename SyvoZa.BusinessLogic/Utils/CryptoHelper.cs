@@ -12,7 +12,7 @@ namespace SyvoZa.Utils
         /// <summary>
         /// Random salt text built from the given number of random bytes.
         /// </summary>
-        public static string GeneratePassword(int length)
+        public static string GenerateSalt(int length)
         {
             byte[] bytes = new byte[length];
             using (RandomNumberGenerator generador = RandomNumberGenerator.Create())
